@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so attaching this adds no behaviour.
+/// </summary>
+public class Spawner : MonoBehaviour
+{
+    private void            Start()
+    {
+
+    }
+
+    private void            Update()
+    {
+
+    }
+}
