@@ -59,7 +59,7 @@ public class Ball : SingletonMB<Ball>
             // Ball team follows the holder, and becomes None when nobody holds it.
             Team = m_Holder != null ? m_Holder.Team : Team.None;
 
-            if (m_Holder && m_Holder.PlayerType == PlayerType.Player && m_UserInfo.IsVibration)
+            if (m_Holder && m_Holder.PlayerType == PlayerType.Human && m_UserInfo.IsVibration)
             {
                 HapticFeedback.DoHaptic(HapticFeedback.HapticForce.Medium);
             }

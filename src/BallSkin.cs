@@ -16,7 +16,7 @@ public class BallSkin : MonoBehaviour
         SingletonMB<InventoryManager>.Instance.OnBallSkinChanged += OnBallSkinChanged;
         // Only the skin whose ID matches the equipped skin stays active.
         gameObject.SetActive(SingletonMB<InventoryManager>.Instance.GetBallSkin().m_SkinID == m_SkinID);
-        m_TrailRenderer = GetComponentInChildren<TrailRenderer>();
+        m_TrailRenderer = GetComponentInChildren<TrailRenderer>(true);
         m_Ball = SingletonMB<Ball>.Instance;
         // Every skin subscribes, inactive ones too, so the trail of each one follows the ball's
         // trail toggles.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 public static class BehaviourMethods
 {
@@ -165,7 +164,7 @@ public static class BehaviourMethods
         return l_SeparationDir;
     }
     
-    public static Vector2 AverageDirection(Vector2[] _Directions)
+    public static Vector2 AverageDirection(params Vector2[] _Directions)
     {
         Vector2 l_AverageDir = Vector2.zero;
 

@@ -22,7 +22,7 @@ public abstract class BehaviourState
     public BState DefineBehaviourState(Team _PlayerTeam, Team _BallTeam, bool _IsHolder, BehaviourData _Data)
     {
         //Neutral
-        if (_BallTeam == Team.NO_TEAM)
+        if (_BallTeam == Team.None)
             return _Data.m_NeutralBehaviour;
 
         //Attacking

@@ -85,7 +85,7 @@ public class FXManager : SingletonMB<FXManager>
     {
         GameObject _ShockWave = Instantiate(this.m_FxShockWavePrefab, _Target.transform.position, Quaternion.identity);
 
-        if (_PlayerType == PlayerType.USER)
+        if (_PlayerType == PlayerType.Human)
         {
             // Only the user's own shockwave slows time.
             this.SlowTime(0.2f);

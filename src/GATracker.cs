@@ -110,7 +110,7 @@ public class GATracker : SingletonMB<GATracker>
         {
             // A user holder adds time to both its team and the player entry.
             GetTeam(m_Ball.Holder.Team).m_BallPossessionTime += Time.deltaTime;
-            if (m_Ball.Holder.PlayerType == Player.EPlayerType.USER)
+            if (m_Ball.Holder.PlayerType == PlayerType.Human)
             {
                 m_PlayerTracking.m_BallPossessionTime += Time.deltaTime;
             }
@@ -122,7 +122,7 @@ public class GATracker : SingletonMB<GATracker>
     private void OnBumpEnemy(Player _Player)
     {
         GetTeam(_Player.Team).m_Bumps++;
-        if (_Player.PlayerType == Player.EPlayerType.USER)
+        if (_Player.PlayerType == PlayerType.Human)
         {
             m_PlayerTracking.m_Bumps++;
         }
@@ -131,7 +131,7 @@ public class GATracker : SingletonMB<GATracker>
     private void OnInterceptBall(Player _Player)
     {
         GetTeam(_Player.Team).m_Interceptions++;
-        if (_Player.PlayerType == Player.EPlayerType.USER)
+        if (_Player.PlayerType == PlayerType.Human)
         {
             m_PlayerTracking.m_Interceptions++;
         }
@@ -144,7 +144,7 @@ public class GATracker : SingletonMB<GATracker>
         if (_LastHolder != null)
         {
             GetTeam(_LastHolder.Team).m_LostBalls++;
-            if (_LastHolder.PlayerType == Player.EPlayerType.USER)
+            if (_LastHolder.PlayerType == PlayerType.Human)
             {
                 m_PlayerTracking.m_LostBalls++;
             }
@@ -157,7 +157,7 @@ public class GATracker : SingletonMB<GATracker>
         // The team always scores the touchdown, and the scorer may be null.
         if (_Player != null)
         {
-            if (_Player.PlayerType == Player.EPlayerType.USER)
+            if (_Player.PlayerType == PlayerType.Human)
             {
                 m_PlayerTracking.m_Touchdowns++;
             }

@@ -126,26 +126,26 @@ public class InventoryTracker
 
     private void OnBumpEnemy(Player _Player)
     {
-        if(_Player != null && _Player.PlayerType == EPlayerType.ALLY)
+        if(_Player != null && _Player.PlayerType == PlayerType.Human)
             IncreaseUnlockProgression(1f, UnlockableData.EUnlockingMethod.TACKLE);
     }
 
     private void OnInterceptBall(Player _Player)
     {
-        if (_Player != null && _Player.PlayerType == EPlayerType.ALLY)
+        if (_Player != null && _Player.PlayerType == PlayerType.Human)
             IncreaseUnlockProgression(1f, UnlockableData.EUnlockingMethod.INTERCEPTION);
     }
 
     private void OnBallHolderChange(Player _Holder, Player _LastHolder, float _YardPosition)
     {
-        if (_LastHolder != null && _LastHolder.PlayerType == EPlayerType.ALLY && m_PossessionTime - Mathf.Epsilon > 0)
+        if (_LastHolder != null && _LastHolder.PlayerType == PlayerType.Human && m_PossessionTime - Mathf.Epsilon > 0)
         {
             IncreaseUnlockProgression(Time.time - m_PossessionTime, UnlockableData.EUnlockingMethod.BALL_POSSESSION);
             IncreaseUnlockProgression(Mathf.Clamp(_YardPosition - m_PickUpBallAt, 0f, 100f), UnlockableData.EUnlockingMethod.DISTANCE);
             m_PossessionTime = 0f;
             m_PickUpBallAt = 0f;
         }
-        else if (_Holder != null && _Holder.PlayerType == EPlayerType.ALLY)
+        else if (_Holder != null && _Holder.PlayerType == PlayerType.Human)
         {
             m_PossessionTime = Time.time;
             m_PickUpBallAt = _YardPosition;
@@ -154,7 +154,7 @@ public class InventoryTracker
 
     private void OnTouchDown(Team _Team, Player _Player)
     {
-        if (_Player != null && _Player.PlayerType == EPlayerType.ALLY) {
+        if (_Player != null && _Player.PlayerType == PlayerType.Human) {
             IncreaseUnlockProgression(1f, UnlockableData.EUnlockingMethod.SCORE_TOUCHDOWN);
             if (m_GameManager.IsGoldenGoal())
             {

@@ -75,7 +75,7 @@ public class MoveSystem : MonoBehaviour
 
         // The dash only exists for the local player in this cohort. OnInputUp uses a null m_Dash
         // to pick between stopping and carrying on.
-        if(VoodooSauce.GetPlayerCohort() == "With_AB14_DashOnRelease" && m_Player.PlayerType == PlayerType.ME)
+        if(VoodooSauce.GetPlayerCohort() == "With_AB14_DashOnRelease" && m_Player.PlayerType == PlayerType.Human)
         {
             // The 0.2f passed here is a fixed constructor argument, not taken from the character
             // data.
@@ -115,7 +115,7 @@ public class MoveSystem : MonoBehaviour
     //---[ INPUT ]---
     private void OnBallInterception(CollisionData _CollisionData, PlayerType _InterceptorType)
     {
-        if (_InterceptorType == PlayerType.ME)
+        if (_InterceptorType == PlayerType.Human)
         {
             // This reports only interceptions made by the local player, passing this component's
             // player as the argument.
@@ -125,7 +125,7 @@ public class MoveSystem : MonoBehaviour
 
     private void OnCollisionFromAnyDirection(CollisionData _CollisionData)
     {
-        if (m_Player.PlayerType == PlayerType.ME)
+        if (m_Player.PlayerType == PlayerType.Human)
         {
             OnTackleOpponent();
         }
@@ -137,7 +137,7 @@ public class MoveSystem : MonoBehaviour
         // the booster.
         if (_Result == TackleResult.Success || _Result == TackleResult.Draw)
         {
-            if (m_Player.PlayerType == PlayerType.ME)
+            if (m_Player.PlayerType == PlayerType.Human)
             {
                 OnBumpEnemy(m_Player);
             }

@@ -23,7 +23,7 @@ public class ShockWave
     public void             Activate()
     {
         // Haptics fire only for the user's own shockwave and only when vibration is on.
-        if (SingletonMB<UserInfo>.Instance.IsVibration && this.m_Player.PlayerType == PlayerType.USER)
+        if (SingletonMB<UserInfo>.Instance.IsVibration && this.m_Player.PlayerType == PlayerType.Human)
         {
             HapticFeedback.DoHaptic(HapticFeedback.HapticForce.Heavy);
         }

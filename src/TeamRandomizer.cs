@@ -20,7 +20,7 @@ public class TeamRandomizer : MonoBehaviour
     public CharacterData DefineCharacterData(Team _Team, PlayerType _PlayerType)
     {
         // The user always gets the same data, whichever team it plays for.
-        if (_PlayerType == PlayerType.USER)
+        if (_PlayerType == PlayerType.Human)
             return m_UserCaracs;
 
         return _Team == Team.A ?

@@ -1,0 +1,7 @@
+/// <summary>
+/// The user's celebration after a won match.
+/// </summary>
+public class CelebrationData : UnlockableData
+{
+    public CelebrationAnim m_CelebrationAnim;
+}
