@@ -330,7 +330,7 @@ public static class GameScenes
 
         GameObject l_Reward = UINode("RewardView", _Canvas);
         GameObject l_RewardPanel = UINode("RewardPanel", l_Reward, false);
-        Add<RewardView>(l_Reward, ("m_Panel", l_RewardPanel), ("m_MessageText", Text("RewardMessage", l_RewardPanel)), ("m_CloseButton", Button("Close", l_RewardPanel, "OK")));
+        Add<RewardView>(l_Reward, ("m_Panel", l_RewardPanel), ("m_MessageText", Text("RewardMessage", l_RewardPanel)), ("m_CloseButton", Button("Ok", l_RewardPanel, "OK")));
     }
 
     private static void BuildProgressionView(GameObject _Canvas)
@@ -377,7 +377,7 @@ public static class GameScenes
             ShopCategoryButton l_Category = Add<ShopCategoryButton>(l_Button.gameObject);
             l_Category.m_Category = l_Categories[i];
             l_Category.m_Icon = Image("Icon", l_Button.gameObject);
-            l_Category.m_NoveltyIcon = UINode("New", l_Button.gameObject);
+            l_Category.m_NoveltyIcon = Text(l_Categories[i] + "New", l_Button.gameObject, "NEW").gameObject;
             l_Category.m_ActiveColor = Color.white;
             l_Category.m_InactiveColor = Color.grey;
             l_Category.m_ActiveSprite = new Sprite();
@@ -389,9 +389,9 @@ public static class GameScenes
         {
             Button l_Button = Button("Item" + i, l_Panel);
             l_Items[i] = Add<ShopItemButton>(l_Button.gameObject);
-            l_Items[i].m_SelectedItem = UINode("Selected", l_Button.gameObject);
-            l_Items[i].m_LockedItem = UINode("Locked", l_Button.gameObject);
-            l_Items[i].m_NoveltyIcon = UINode("New", l_Button.gameObject);
+            l_Items[i].m_SelectedItem = Text("Item" + i + "Selected", l_Button.gameObject, "EQUIPPED").gameObject;
+            l_Items[i].m_LockedItem = Text("Item" + i + "Locked", l_Button.gameObject, "LOCKED").gameObject;
+            l_Items[i].m_NoveltyIcon = Text("Item" + i + "New", l_Button.gameObject, "NEW").gameObject;
         }
         string[] l_Products = { "noads", "diamond1", "diamond2", "diamond3", "diamond4", "diamond5" };
         Add<ShopView>(l_View,

@@ -46,12 +46,14 @@ namespace Voodoo.LevelViews
                          || _GamePhase == GamePhase.ENDTIME;
 
             m_HUDPanel.SetActive(_InMatch);
-            m_BreakPanel.SetActive(_GamePhase == GamePhase.GAME_MODE_BREAK);
+            // A draw's golden goal also waits on the break panel before its kickoff.
+            bool _IsBreak = _GamePhase == GamePhase.GAME_MODE_BREAK || _GamePhase == GamePhase.OVERTIME;
+            m_BreakPanel.SetActive(_IsBreak);
 
             if (_InMatch)
                 m_StateText.text = CurrentStateText();
 
-            if (_GamePhase == GamePhase.GAME_MODE_BREAK)
+            if (_IsBreak)
                 ShowBreak();
         }
 
@@ -132,7 +134,9 @@ namespace Voodoo.LevelViews
 
         private void OnBreakContinue()
         {
-            GameModeManager.Instance.GameMode.OnGameStopBreak();
+            // The golden goal goes on with the same scores and the clock running on.
+            if (m_FsmManager.currentPhase != GamePhase.OVERTIME)
+                GameModeManager.Instance.GameMode.OnGameStopBreak();
             Managers.GameManager.Instance.LoadKickOff();
         }
         #endregion
