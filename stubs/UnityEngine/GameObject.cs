@@ -47,7 +47,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public int        layer { get; set; }
         public bool       activeSelf => m_ActiveSelf;
-        public Scene      scene => new Scene(m_Scene);
 
         public bool activeInHierarchy
         {
@@ -218,25 +217,5 @@ namespace UnityEngine
 
         public void SendMessage(string _MethodName, SendMessageOptions _Options) => SendMessage(_MethodName, null, _Options);
         #endregion
-
-        public static GameObject Find(string _Name)
-        {
-            foreach (GameObject l_Object in Engine.s_Objects)
-            {
-                if (!l_Object.m_Destroyed && !l_Object.m_IsPrefab && l_Object.name == _Name && l_Object.activeInHierarchy) return l_Object;
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string _Tag) => FindGameObjectWithTag(_Tag);
-
-        public static GameObject FindGameObjectWithTag(string _Tag)
-        {
-            foreach (GameObject l_Object in Engine.s_Objects)
-            {
-                if (!l_Object.m_Destroyed && !l_Object.m_IsPrefab && l_Object.CompareTag(_Tag) && l_Object.activeInHierarchy) return l_Object;
-            }
-            return null;
-        }
     }
 }
