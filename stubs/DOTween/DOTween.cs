@@ -10,8 +10,6 @@ namespace DG.Tweening
     public enum UpdateType
     {
         Normal,
-        Late,
-        Fixed,
         Manual
     }
 

@@ -3,7 +3,6 @@ public static class HapticFeedback
 {
     public enum HapticForce
     {
-        Light,
         Medium,
         Heavy
     }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         [SerializeField] private float m_FieldOfView = 60f;
         [SerializeField] private float m_NearClipPlane = 0.3f;
-        [SerializeField] private float m_FarClipPlane = 1000f;
 
         /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
         public static Camera main
@@ -26,7 +25,6 @@ namespace UnityEngine
         /// <summary>Vertical field of view, in degrees.</summary>
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
         public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         /// <summary>Pixels from the bottom-left corner of the screen; z is the distance along the camera's forward (+z).</summary>

@@ -13,39 +13,19 @@ namespace UnityEngine
         /// <summary>OnEnable has run without its OnDisable yet.</summary>
         internal bool       m_Live;
         internal bool       m_Started;
-        internal long       m_WakeIndex;
 
         public GameObject gameObject => m_GameObject;
         public Transform  transform => m_GameObject?.m_Transform;
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
         internal override void   SetName(string _Name) { if (m_GameObject != null) m_GameObject.name = _Name; else base.SetName(_Name); }
 
-        public bool CompareTag(string _Tag) => m_GameObject.CompareTag(_Tag);
-
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type _Type) => m_GameObject.GetComponent(_Type);
-        public bool TryGetComponent<T>(out T _Component) => m_GameObject.TryGetComponent(out _Component);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public Component[] GetComponents(Type _Type) => m_GameObject.GetComponents(_Type);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool _IncludeInactive) => m_GameObject.GetComponentInChildren<T>(_IncludeInactive);
-        public Component GetComponentInChildren(Type _Type, bool _IncludeInactive = false) => m_GameObject.GetComponentInChildren(_Type, _IncludeInactive);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool _IncludeInactive) => m_GameObject.GetComponentsInChildren<T>(_IncludeInactive);
-        public Component[] GetComponentsInChildren(Type _Type, bool _IncludeInactive = false) => m_GameObject.GetComponentsInChildren(_Type, _IncludeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>(false);
-        public T GetComponentInParent<T>(bool _IncludeInactive) => m_GameObject.GetComponentInParent<T>(_IncludeInactive);
-        public T[] GetComponentsInParent<T>(bool _IncludeInactive = false) => m_GameObject.GetComponentsInParent<T>(_IncludeInactive);
-
-        public void SendMessage(string _MethodName, object _Value = null, SendMessageOptions _Options = SendMessageOptions.RequireReceiver)
-            => m_GameObject.SendMessage(_MethodName, _Value, _Options);
     }
     #endregion
 
@@ -62,8 +42,6 @@ namespace UnityEngine
                 Engine.OnEnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && !m_Destroyed && m_GameObject.activeInHierarchy;
     }
     #endregion
 
@@ -94,14 +72,6 @@ namespace UnityEngine
             if (_Coroutine != null && _Coroutine.m_Owner == this) _Coroutine.Stop();
         }
 
-        public void StopCoroutine(IEnumerator _Routine)
-        {
-            foreach (Coroutine l_Coroutine in Engine.s_Coroutines)
-            {
-                if (l_Coroutine.m_Owner == this && l_Coroutine.m_Routine == _Routine) l_Coroutine.Stop();
-            }
-        }
-
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
         #endregion
 
@@ -118,13 +88,8 @@ namespace UnityEngine
             Engine.AddInvoke(this, _MethodName, _Time, _RepeatRate);
         }
 
-        public void CancelInvoke() => Engine.CancelInvokes(this, null);
         public void CancelInvoke(string _MethodName) => Engine.CancelInvokes(this, _MethodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-        public bool IsInvoking(string _MethodName) => Engine.IsInvoking(this, _MethodName);
         #endregion
-
-        public static void print(object _Message) => Debug.Log(_Message);
     }
     #endregion
 
@@ -140,8 +105,6 @@ namespace UnityEngine
             Engine.CallMessage(l_Object, "OnEnable", null);
             return l_Object;
         }
-
-        public static ScriptableObject CreateInstance(string _ClassName) => CreateInstance(Engine.FindType(_ClassName));
     }
     #endregion
 }

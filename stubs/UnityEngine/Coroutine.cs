@@ -1,16 +1,10 @@
-// Stand-in for Unity's coroutines: Coroutine, YieldInstruction, WaitForSeconds, WaitForSecondsRealtime, WaitForEndOfFrame.
+// Stand-in for Unity's coroutines: Coroutine, YieldInstruction, WaitForSecondsRealtime, WaitForEndOfFrame.
 using System;
 using System.Collections;
 
 namespace UnityEngine
 {
     public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;
-        public WaitForSeconds(float _Seconds) { m_Seconds = _Seconds; }
-    }
 
     public class WaitForSecondsRealtime : YieldInstruction
     {
@@ -22,7 +16,7 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        private enum Wait { NextFrame, ScaledTime, RealTime, EndOfFrame, Routine }
+        private enum Wait { NextFrame, RealTime, EndOfFrame, Routine }
 
         internal readonly MonoBehaviour m_Owner;
         internal readonly IEnumerator   m_Routine;
@@ -58,7 +52,6 @@ namespace UnityEngine
             switch (m_Wait)
             {
                 case Wait.NextFrame:  return Time.s_FrameCount > m_Frame;
-                case Wait.ScaledTime: return Time.s_FrameCount > m_Frame && Time.s_Time + 1e-6 >= m_Until;
                 case Wait.RealTime:   return Time.s_FrameCount > m_Frame && Time.unscaledTime + 1e-6 >= m_Until;
                 case Wait.Routine:    return m_Awaited.m_Done;
                 default:              return false;
@@ -88,10 +81,6 @@ namespace UnityEngine
             object l_Current = m_Routine.Current;
             switch (l_Current)
             {
-                case WaitForSeconds l_Wait:
-                    m_Wait = Wait.ScaledTime;
-                    m_Until = Time.s_Time + l_Wait.m_Seconds;
-                    break;
                 case WaitForSecondsRealtime l_Wait:
                     m_Wait = Wait.RealTime;
                     m_Until = Time.unscaledTime + l_Wait.m_Seconds;

@@ -24,7 +24,6 @@ namespace UnityEngine
         private  static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         internal static int      s_PrefabDepth;
         internal static int      s_Cloning;
-        private  static long     s_WakeCounter;
         private  static double   s_FixedAccumulator;
 
         private sealed class InvokeEntry
@@ -310,7 +309,6 @@ namespace UnityEngine
         {
             if (_Component.m_Awoken || _Component.m_Destroyed) return;
             _Component.m_Awoken = true;
-            _Component.m_WakeIndex = ++s_WakeCounter;
             AddScript(_Component);
             Send(_Component, "Awake");
         }
@@ -482,11 +480,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool IsInvoking(MonoBehaviour _Owner, string _Name)
-        {
-            return s_Invokes.Exists(e => !e.Cancelled && e.Owner == (object)_Owner && (_Name == null || e.Name == _Name));
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry l_Entry in s_Invokes.ToArray())
@@ -605,7 +598,7 @@ namespace UnityEngine
             }
             Purge();
 
-            SceneData l_Scene = new SceneData(l_Entry.Name, l_Entry.BuildIndex);
+            SceneData l_Scene = new SceneData();
             SceneManager.s_Active = l_Scene;
             SceneManager.s_Building = l_Scene;
             try { l_Entry.Build?.Invoke(); }
@@ -619,7 +612,6 @@ namespace UnityEngine
                 l_Object.m_Asleep = false;
                 if (l_Object.m_Transform.m_Parent == null) l_Roots.Add(l_Object);
             }
-            Time.s_LevelLoadTime = Time.s_Time;
             WakeHierarchies(l_Roots, true);
         }
         #endregion
@@ -630,7 +622,6 @@ namespace UnityEngine
     {
         internal static double s_Time;
         internal static double s_FixedTime;
-        internal static double s_LevelLoadTime;
         internal static int    s_FrameCount;
         internal static float  s_DeltaTime;
         internal static float  s_UnscaledDeltaTime;
@@ -642,10 +633,6 @@ namespace UnityEngine
         public static float deltaTime => s_InFixed ? s_FixedDeltaTime : s_DeltaTime;
         public static float unscaledTime => (float)(s_FrameCount * (double)Engine.c_FrameTime);
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float fixedTime => (float)s_FixedTime;
-        public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
-        public static int   frameCount => s_FrameCount;
 
         public static float timeScale
         {
@@ -681,7 +668,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Time = s_FixedTime = s_LevelLoadTime = 0;
+            s_Time = s_FixedTime = 0;
             s_FrameCount = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_InFixed = false;

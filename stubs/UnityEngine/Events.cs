@@ -7,7 +7,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 _Arg0);
     public delegate void UnityAction<T0, T1>(T0 _Arg0, T1 _Arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 _Arg0, T1 _Arg1, T2 _Arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 _Arg0, T1 _Arg1, T2 _Arg2, T3 _Arg3);
 
     [System.Serializable]
     public class UnityEvent
@@ -18,16 +17,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction _Call)
         {
             m_Listeners.Add(_Call);
-        }
-
-        public void RemoveListener(UnityAction _Call)
-        {
-            m_Listeners.Remove(_Call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
         }
 
         /// <summary>Calls every listener in the order they were added (a listener may change the list).</summary>

@@ -19,8 +19,6 @@ namespace UnityEngine
         private  string                   m_Tag = "Untagged";
 
         #region Construction
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string _Name) : this(_Name, Type.EmptyTypes) { }
 
         public GameObject(string _Name, params Type[] _Components)
@@ -44,7 +42,6 @@ namespace UnityEngine
 
         #region Properties
         public Transform  transform => m_Transform;
-        public GameObject gameObject => this;
         public int        layer { get; set; }
         public bool       activeSelf => m_ActiveSelf;
 
@@ -65,8 +62,6 @@ namespace UnityEngine
             get { return m_Tag; }
             set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         }
-
-        public bool CompareTag(string _Tag) => m_Tag == _Tag;
 
         public void SetActive(bool _Value)
         {
@@ -119,16 +114,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T _Component)
-        {
-            _Component = GetComponent<T>();
-            return _Component != null;
-        }
-
-        public T[] GetComponents<T>() => ToArray<T>(Collect(typeof(T), false, true, false));
-        public Component[] GetComponents(Type _Type) => Collect(_Type, false, true, false).ToArray();
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool _IncludeInactive) => (T)(object)GetComponentInChildren(typeof(T), _IncludeInactive);
 
         public Component GetComponentInChildren(Type _Type, bool _IncludeInactive = false)
@@ -139,9 +124,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool _IncludeInactive) => ToArray<T>(Collect(typeof(T), true, _IncludeInactive, false));
-        public Component[] GetComponentsInChildren(Type _Type, bool _IncludeInactive = false) => Collect(_Type, true, _IncludeInactive, false).ToArray();
 
-        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool _IncludeInactive) => (T)(object)GetComponentInParent(typeof(T), _IncludeInactive);
 
         public Component GetComponentInParent(Type _Type, bool _IncludeInactive = false)
@@ -153,17 +136,6 @@ namespace UnityEngine
                 if (l_Component != null) return l_Component;
             }
             return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool _IncludeInactive = false)
-        {
-            List<Component> l_Result = new List<Component>();
-            for (Transform l_T = m_Transform; l_T != null; l_T = l_T.m_Parent)
-            {
-                if (!_IncludeInactive && !l_T.m_GameObject.activeInHierarchy) continue;
-                l_Result.AddRange(l_T.m_GameObject.Collect(typeof(T), false, true, false));
-            }
-            return ToArray<T>(l_Result);
         }
 
         /// <summary>Self first, then the children depth first; inactive objects are skipped unless asked.</summary>
@@ -214,8 +186,6 @@ namespace UnityEngine
                 Engine.ReportError("SendMessage " + _MethodName + " has no receiver! (" + name + ")");
             }
         }
-
-        public void SendMessage(string _MethodName, SendMessageOptions _Options) => SendMessage(_MethodName, null, _Options);
         #endregion
     }
 }

@@ -20,12 +20,6 @@ namespace UnityEngine
         public static Vector2 left  => new Vector2(-1f, 0f);
         public static Vector2 right => new Vector2(1f, 0f);
 
-        public float this[int _Index]
-        {
-            get { return _Index == 0 ? x : _Index == 1 ? y : throw new IndexOutOfRangeException("Invalid Vector2 index!"); }
-            set { if (_Index == 0) x = value; else if (_Index == 1) y = value; else throw new IndexOutOfRangeException("Invalid Vector2 index!"); }
-        }
-
         public float   magnitude    => (float)Math.Sqrt(x * x + y * y);
         public float   sqrMagnitude => x * x + y * y;
         public Vector2 normalized   { get { Vector2 l_V = this; l_V.Normalize(); return l_V; } }
@@ -36,31 +30,7 @@ namespace UnityEngine
             if (l_Mag > 1e-5f) { x /= l_Mag; y /= l_Mag; } else { x = 0f; y = 0f; }
         }
 
-        public void Set(float _X, float _Y) { x = _X; y = _Y; }
-
-        public static float   Distance(Vector2 _A, Vector2 _B) => (_A - _B).magnitude;
         public static float   Dot(Vector2 _A, Vector2 _B) => _A.x * _B.x + _A.y * _B.y;
-        public static Vector2 Lerp(Vector2 _A, Vector2 _B, float _T) { _T = Mathf.Clamp01(_T); return _A + (_B - _A) * _T; }
-        public static Vector2 LerpUnclamped(Vector2 _A, Vector2 _B, float _T) => _A + (_B - _A) * _T;
-        public static Vector2 Scale(Vector2 _A, Vector2 _B) => new Vector2(_A.x * _B.x, _A.y * _B.y);
-        public static Vector2 Min(Vector2 _A, Vector2 _B) => new Vector2(Math.Min(_A.x, _B.x), Math.Min(_A.y, _B.y));
-        public static Vector2 Max(Vector2 _A, Vector2 _B) => new Vector2(Math.Max(_A.x, _B.x), Math.Max(_A.y, _B.y));
-        public static Vector2 Perpendicular(Vector2 _V) => new Vector2(-_V.y, _V.x);
-
-        public static Vector2 MoveTowards(Vector2 _Current, Vector2 _Target, float _MaxDelta)
-        {
-            Vector2 l_Delta = _Target - _Current;
-            float l_Dist = l_Delta.magnitude;
-            if (l_Dist <= _MaxDelta || l_Dist == 0f) return _Target;
-            return _Current + l_Delta / l_Dist * _MaxDelta;
-        }
-
-        public static Vector2 ClampMagnitude(Vector2 _V, float _Max)
-        {
-            float l_Sqr = _V.sqrMagnitude;
-            if (l_Sqr > _Max * _Max) return _V / (float)Math.Sqrt(l_Sqr) * _Max;
-            return _V;
-        }
 
         public static float Angle(Vector2 _From, Vector2 _To)
         {
@@ -70,21 +40,10 @@ namespace UnityEngine
             return (float)Math.Acos(l_Dot) * Mathf.Rad2Deg;
         }
 
-        public static float SignedAngle(Vector2 _From, Vector2 _To)
-        {
-            float l_Sign = Math.Sign(_From.x * _To.y - _From.y * _To.x);
-            return Angle(_From, _To) * (l_Sign == 0f ? 1f : l_Sign);
-        }
-
         public static Vector2 operator +(Vector2 _A, Vector2 _B) => new Vector2(_A.x + _B.x, _A.y + _B.y);
         public static Vector2 operator -(Vector2 _A, Vector2 _B) => new Vector2(_A.x - _B.x, _A.y - _B.y);
-        public static Vector2 operator -(Vector2 _A) => new Vector2(-_A.x, -_A.y);
         public static Vector2 operator *(Vector2 _A, float _D) => new Vector2(_A.x * _D, _A.y * _D);
-        public static Vector2 operator *(float _D, Vector2 _A) => new Vector2(_A.x * _D, _A.y * _D);
-        public static Vector2 operator *(Vector2 _A, Vector2 _B) => new Vector2(_A.x * _B.x, _A.y * _B.y);
         public static Vector2 operator /(Vector2 _A, float _D) => new Vector2(_A.x / _D, _A.y / _D);
-        public static bool operator ==(Vector2 _A, Vector2 _B) => (_A - _B).sqrMagnitude < 9.99999944E-11f;
-        public static bool operator !=(Vector2 _A, Vector2 _B) => !(_A == _B);
 
         public static implicit operator Vector2(Vector3 _V) => new Vector2(_V.x, _V.y);
         public static implicit operator Vector3(Vector2 _V) => new Vector3(_V.x, _V.y, 0f);
@@ -105,30 +64,18 @@ namespace UnityEngine
         public float z;
 
         public Vector3(float _X, float _Y, float _Z) { x = _X; y = _Y; z = _Z; }
-        public Vector3(float _X, float _Y) { x = _X; y = _Y; z = 0f; }
 
         public static Vector3 zero    => new Vector3(0f, 0f, 0f);
         public static Vector3 one     => new Vector3(1f, 1f, 1f);
         public static Vector3 up      => new Vector3(0f, 1f, 0f);
-        public static Vector3 down    => new Vector3(0f, -1f, 0f);
         public static Vector3 left    => new Vector3(-1f, 0f, 0f);
         public static Vector3 right   => new Vector3(1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
         public static Vector3 back    => new Vector3(0f, 0f, -1f);
 
-        public float this[int _Index]
-        {
-            get { switch (_Index) { case 0: return x; case 1: return y; case 2: return z; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
-            set { switch (_Index) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
-        }
-
         public float   magnitude    => (float)Math.Sqrt(x * x + y * y + z * z);
         public float   sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized   => Normalize(this);
-
-        public void Normalize() { this = Normalize(this); }
-        public void Set(float _X, float _Y, float _Z) { x = _X; y = _Y; z = _Z; }
-        public void Scale(Vector3 _Scale) { x *= _Scale.x; y *= _Scale.y; z *= _Scale.z; }
 
         public static Vector3 Normalize(Vector3 _V)
         {
@@ -136,32 +83,12 @@ namespace UnityEngine
             return l_Mag > 1e-5f ? _V / l_Mag : zero;
         }
 
-        public static float   Magnitude(Vector3 _V) => _V.magnitude;
         public static float   SqrMagnitude(Vector3 _V) => _V.sqrMagnitude;
         public static float   Distance(Vector3 _A, Vector3 _B) => (_A - _B).magnitude;
         public static float   Dot(Vector3 _A, Vector3 _B) => _A.x * _B.x + _A.y * _B.y + _A.z * _B.z;
         public static Vector3 Cross(Vector3 _A, Vector3 _B) => new Vector3(_A.y * _B.z - _A.z * _B.y, _A.z * _B.x - _A.x * _B.z, _A.x * _B.y - _A.y * _B.x);
         public static Vector3 Lerp(Vector3 _A, Vector3 _B, float _T) { _T = Mathf.Clamp01(_T); return _A + (_B - _A) * _T; }
-        public static Vector3 LerpUnclamped(Vector3 _A, Vector3 _B, float _T) => _A + (_B - _A) * _T;
         public static Vector3 Scale(Vector3 _A, Vector3 _B) => new Vector3(_A.x * _B.x, _A.y * _B.y, _A.z * _B.z);
-        public static Vector3 Min(Vector3 _A, Vector3 _B) => new Vector3(Math.Min(_A.x, _B.x), Math.Min(_A.y, _B.y), Math.Min(_A.z, _B.z));
-        public static Vector3 Max(Vector3 _A, Vector3 _B) => new Vector3(Math.Max(_A.x, _B.x), Math.Max(_A.y, _B.y), Math.Max(_A.z, _B.z));
-        public static Vector3 Reflect(Vector3 _Dir, Vector3 _Normal) => _Dir - 2f * Dot(_Normal, _Dir) * _Normal;
-
-        public static Vector3 MoveTowards(Vector3 _Current, Vector3 _Target, float _MaxDelta)
-        {
-            Vector3 l_Delta = _Target - _Current;
-            float l_Dist = l_Delta.magnitude;
-            if (l_Dist <= _MaxDelta || l_Dist == 0f) return _Target;
-            return _Current + l_Delta / l_Dist * _MaxDelta;
-        }
-
-        public static Vector3 ClampMagnitude(Vector3 _V, float _Max)
-        {
-            float l_Sqr = _V.sqrMagnitude;
-            if (l_Sqr > _Max * _Max) return _V / (float)Math.Sqrt(l_Sqr) * _Max;
-            return _V;
-        }
 
         public static float Angle(Vector3 _From, Vector3 _To)
         {
@@ -171,26 +98,10 @@ namespace UnityEngine
             return (float)Math.Acos(l_Dot) * Mathf.Rad2Deg;
         }
 
-        public static float SignedAngle(Vector3 _From, Vector3 _To, Vector3 _Axis)
-        {
-            float l_Sign = Math.Sign(Dot(_Axis, Cross(_From, _To)));
-            return Angle(_From, _To) * (l_Sign == 0f ? 1f : l_Sign);
-        }
-
-        public static Vector3 Project(Vector3 _V, Vector3 _Normal)
-        {
-            float l_Sqr = Dot(_Normal, _Normal);
-            if (l_Sqr < float.Epsilon) return zero;
-            return _Normal * (Dot(_V, _Normal) / l_Sqr);
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 _V, Vector3 _PlaneNormal) => _V - Project(_V, _PlaneNormal);
-
         public static Vector3 operator +(Vector3 _A, Vector3 _B) => new Vector3(_A.x + _B.x, _A.y + _B.y, _A.z + _B.z);
         public static Vector3 operator -(Vector3 _A, Vector3 _B) => new Vector3(_A.x - _B.x, _A.y - _B.y, _A.z - _B.z);
         public static Vector3 operator -(Vector3 _A) => new Vector3(-_A.x, -_A.y, -_A.z);
         public static Vector3 operator *(Vector3 _A, float _D) => new Vector3(_A.x * _D, _A.y * _D, _A.z * _D);
-        public static Vector3 operator *(float _D, Vector3 _A) => new Vector3(_A.x * _D, _A.y * _D, _A.z * _D);
         public static Vector3 operator /(Vector3 _A, float _D) => new Vector3(_A.x / _D, _A.y / _D, _A.z / _D);
         public static bool operator ==(Vector3 _A, Vector3 _B) => (_A - _B).sqrMagnitude < 9.99999944E-11f;
         public static bool operator !=(Vector3 _A, Vector3 _B) => !(_A == _B);
@@ -264,18 +175,6 @@ namespace UnityEngine
             return FromBasis(l_X, l_Y, l_Z);
         }
 
-        public static Quaternion FromToRotation(Vector3 _From, Vector3 _To)
-        {
-            Vector3 l_Axis = Vector3.Cross(_From, _To);
-            float l_Angle = Vector3.Angle(_From, _To);
-            if (l_Axis.sqrMagnitude < 1e-10f)
-            {
-                if (l_Angle < 90f) return identity;
-                l_Axis = Vector3.Cross(Math.Abs(_From.x) < 0.9f ? Vector3.right : Vector3.up, _From);
-            }
-            return AngleAxis(l_Angle, l_Axis);
-        }
-
         public static Quaternion Inverse(Quaternion _Q)
         {
             float l_Sqr = Dot(_Q, _Q);
@@ -289,35 +188,6 @@ namespace UnityEngine
         {
             float l_Dot = Math.Min(Math.Abs(Dot(_A, _B)), 1f);
             return l_Dot > 0.999999f ? 0f : (float)Math.Acos(l_Dot) * 2f * Mathf.Rad2Deg;
-        }
-
-        public static Quaternion Slerp(Quaternion _A, Quaternion _B, float _T) => SlerpUnclamped(_A, _B, Mathf.Clamp01(_T));
-
-        public static Quaternion SlerpUnclamped(Quaternion _A, Quaternion _B, float _T)
-        {
-            float l_Dot = Dot(_A, _B);
-            if (l_Dot < 0f) { _B = new Quaternion(-_B.x, -_B.y, -_B.z, -_B.w); l_Dot = -l_Dot; }
-            if (l_Dot > 0.9995f) return LerpUnclamped(_A, _B, _T);
-            double l_Theta = Math.Acos(l_Dot);
-            double l_Sin = Math.Sin(l_Theta);
-            float l_WA = (float)(Math.Sin((1 - _T) * l_Theta) / l_Sin);
-            float l_WB = (float)(Math.Sin(_T * l_Theta) / l_Sin);
-            return new Quaternion(_A.x * l_WA + _B.x * l_WB, _A.y * l_WA + _B.y * l_WB, _A.z * l_WA + _B.z * l_WB, _A.w * l_WA + _B.w * l_WB).normalized;
-        }
-
-        public static Quaternion Lerp(Quaternion _A, Quaternion _B, float _T) => LerpUnclamped(_A, _B, Mathf.Clamp01(_T));
-
-        private static Quaternion LerpUnclamped(Quaternion _A, Quaternion _B, float _T)
-        {
-            if (Dot(_A, _B) < 0f) _B = new Quaternion(-_B.x, -_B.y, -_B.z, -_B.w);
-            return new Quaternion(_A.x + (_B.x - _A.x) * _T, _A.y + (_B.y - _A.y) * _T, _A.z + (_B.z - _A.z) * _T, _A.w + (_B.w - _A.w) * _T).normalized;
-        }
-
-        public static Quaternion RotateTowards(Quaternion _From, Quaternion _To, float _MaxDegrees)
-        {
-            float l_Angle = Angle(_From, _To);
-            if (l_Angle == 0f) return _To;
-            return SlerpUnclamped(_From, _To, Math.Min(1f, _MaxDegrees / l_Angle));
         }
 
         public static Quaternion operator *(Quaternion _A, Quaternion _B)
@@ -340,9 +210,6 @@ namespace UnityEngine
                 (l_XY + l_WZ) * _V.x + (1f - (l_XX + l_ZZ)) * _V.y + (l_YZ - l_WX) * _V.z,
                 (l_XZ - l_WY) * _V.x + (l_YZ + l_WX) * _V.y + (1f - (l_XX + l_YY)) * _V.z);
         }
-
-        public static bool operator ==(Quaternion _A, Quaternion _B) => Dot(_A, _B) > 0.999999f;
-        public static bool operator !=(Quaternion _A, Quaternion _B) => !(_A == _B);
 
         private static Quaternion FromBasis(Vector3 _X, Vector3 _Y, Vector3 _Z)
         {
@@ -407,8 +274,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static readonly float Epsilon = float.Epsilon;
@@ -416,39 +281,21 @@ namespace UnityEngine
         public static float Sin(float _F) => (float)Math.Sin(_F);
         public static float Cos(float _F) => (float)Math.Cos(_F);
         public static float Tan(float _F) => (float)Math.Tan(_F);
-        public static float Asin(float _F) => (float)Math.Asin(_F);
-        public static float Acos(float _F) => (float)Math.Acos(_F);
-        public static float Atan(float _F) => (float)Math.Atan(_F);
         public static float Atan2(float _Y, float _X) => (float)Math.Atan2(_Y, _X);
         public static float Sqrt(float _F) => (float)Math.Sqrt(_F);
         public static float Pow(float _F, float _P) => (float)Math.Pow(_F, _P);
-        public static float Exp(float _F) => (float)Math.Exp(_F);
-        public static float Log(float _F) => (float)Math.Log(_F);
-        public static float Log10(float _F) => (float)Math.Log10(_F);
         public static float Abs(float _F) => Math.Abs(_F);
-        public static int   Abs(int _I) => Math.Abs(_I);
         public static float Min(float _A, float _B) => _A < _B ? _A : _B;
         public static int   Min(int _A, int _B) => _A < _B ? _A : _B;
         public static float Max(float _A, float _B) => _A > _B ? _A : _B;
         public static int   Max(int _A, int _B) => _A > _B ? _A : _B;
-        public static float Min(params float[] _Values) { float l_M = _Values.Length > 0 ? _Values[0] : 0f; foreach (float l_V in _Values) if (l_V < l_M) l_M = l_V; return l_M; }
-        public static float Max(params float[] _Values) { float l_M = _Values.Length > 0 ? _Values[0] : 0f; foreach (float l_V in _Values) if (l_V > l_M) l_M = l_V; return l_M; }
         public static float Floor(float _F) => (float)Math.Floor(_F);
-        public static float Ceil(float _F) => (float)Math.Ceiling(_F);
-        public static float Round(float _F) => (float)Math.Round(_F);
         public static int   FloorToInt(float _F) => (int)Math.Floor(_F);
-        public static int   CeilToInt(float _F) => (int)Math.Ceiling(_F);
-        public static int   RoundToInt(float _F) => (int)Math.Round(_F);
-        public static float Sign(float _F) => _F >= 0f ? 1f : -1f;
         public static float Clamp(float _V, float _Min, float _Max) => _V < _Min ? _Min : _V > _Max ? _Max : _V;
         public static int   Clamp(int _V, int _Min, int _Max) => _V < _Min ? _Min : _V > _Max ? _Max : _V;
         public static float Clamp01(float _V) => _V < 0f ? 0f : _V > 1f ? 1f : _V;
         public static float Lerp(float _A, float _B, float _T) => _A + (_B - _A) * Clamp01(_T);
-        public static float LerpUnclamped(float _A, float _B, float _T) => _A + (_B - _A) * _T;
-        public static float InverseLerp(float _A, float _B, float _V) => _A != _B ? Clamp01((_V - _A) / (_B - _A)) : 0f;
         public static float Repeat(float _T, float _Length) => Clamp(_T - Floor(_T / _Length) * _Length, 0f, _Length);
-        public static float PingPong(float _T, float _Length) { _T = Repeat(_T, _Length * 2f); return _Length - Abs(_T - _Length); }
-        public static float SmoothStep(float _From, float _To, float _T) { _T = Clamp01(_T); _T = -2f * _T * _T * _T + 3f * _T * _T; return _To * _T + _From * (1f - _T); }
 
         public static float DeltaAngle(float _Current, float _Target)
         {
@@ -456,44 +303,9 @@ namespace UnityEngine
             return l_Delta > 180f ? l_Delta - 360f : l_Delta;
         }
 
-        public static float LerpAngle(float _A, float _B, float _T) => _A + DeltaAngle(_A, _B) * Clamp01(_T);
-
-        public static float MoveTowards(float _Current, float _Target, float _MaxDelta)
-        {
-            if (Abs(_Target - _Current) <= _MaxDelta) return _Target;
-            return _Current + Sign(_Target - _Current) * _MaxDelta;
-        }
-
         public static bool Approximately(float _A, float _B)
         {
             return Abs(_B - _A) < Max(1E-06f * Max(Abs(_A), Abs(_B)), float.Epsilon * 8f);
-        }
-
-        public static float SmoothDamp(float _Current, float _Target, ref float _Velocity, float _SmoothTime)
-        {
-            return SmoothDamp(_Current, _Target, ref _Velocity, _SmoothTime, Infinity, Time.deltaTime);
-        }
-
-        public static float SmoothDamp(float _Current, float _Target, ref float _Velocity, float _SmoothTime, float _MaxSpeed, float _DeltaTime)
-        {
-            _SmoothTime = Max(0.0001f, _SmoothTime);
-            float l_Omega = 2f / _SmoothTime;
-            float l_X = l_Omega * _DeltaTime;
-            float l_Exp = 1f / (1f + l_X + 0.48f * l_X * l_X + 0.235f * l_X * l_X * l_X);
-            float l_Change = _Current - _Target;
-            float l_Original = _Target;
-            float l_MaxChange = _MaxSpeed * _SmoothTime;
-            l_Change = Clamp(l_Change, -l_MaxChange, l_MaxChange);
-            _Target = _Current - l_Change;
-            float l_Temp = (_Velocity + l_Omega * l_Change) * _DeltaTime;
-            _Velocity = (_Velocity - l_Omega * l_Temp) * l_Exp;
-            float l_Output = _Target + (l_Change + l_Temp) * l_Exp;
-            if (l_Original - _Current > 0f == l_Output > l_Original)
-            {
-                l_Output = l_Original;
-                _Velocity = (l_Output - l_Original) / _DeltaTime;
-            }
-            return l_Output;
         }
     }
     #endregion
@@ -508,7 +320,6 @@ namespace UnityEngine
         public float a;
 
         public Color(float _R, float _G, float _B, float _A) { r = _R; g = _G; b = _B; a = _A; }
-        public Color(float _R, float _G, float _B) { r = _R; g = _G; b = _B; a = 1f; }
 
         public static Color red     => new Color(1f, 0f, 0f, 1f);
         public static Color green   => new Color(0f, 1f, 0f, 1f);
@@ -517,19 +328,8 @@ namespace UnityEngine
         public static Color black   => new Color(0f, 0f, 0f, 1f);
         public static Color yellow  => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
         public static Color cyan    => new Color(0f, 1f, 1f, 1f);
-        public static Color magenta => new Color(1f, 0f, 1f, 1f);
-        public static Color gray    => new Color(0.5f, 0.5f, 0.5f, 1f);
         public static Color grey    => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color clear   => new Color(0f, 0f, 0f, 0f);
 
-        public static Color Lerp(Color _A, Color _B, float _T) { _T = Mathf.Clamp01(_T); return new Color(_A.r + (_B.r - _A.r) * _T, _A.g + (_B.g - _A.g) * _T, _A.b + (_B.b - _A.b) * _T, _A.a + (_B.a - _A.a) * _T); }
-
-        public static Color operator +(Color _A, Color _B) => new Color(_A.r + _B.r, _A.g + _B.g, _A.b + _B.b, _A.a + _B.a);
-        public static Color operator -(Color _A, Color _B) => new Color(_A.r - _B.r, _A.g - _B.g, _A.b - _B.b, _A.a - _B.a);
-        public static Color operator *(Color _A, Color _B) => new Color(_A.r * _B.r, _A.g * _B.g, _A.b * _B.b, _A.a * _B.a);
-        public static Color operator *(Color _A, float _F) => new Color(_A.r * _F, _A.g * _F, _A.b * _F, _A.a * _F);
-        public static Color operator *(float _F, Color _A) => _A * _F;
-        public static Color operator /(Color _A, float _F) => new Color(_A.r / _F, _A.g / _F, _A.b / _F, _A.a / _F);
         public static bool operator ==(Color _A, Color _B) => _A.r == _B.r && _A.g == _B.g && _A.b == _B.b && _A.a == _B.a;
         public static bool operator !=(Color _A, Color _B) => !(_A == _B);
 
@@ -586,19 +386,6 @@ namespace UnityEngine
                 return new Vector2(Mathf.Cos(l_Angle) * l_Radius, Mathf.Sin(l_Angle) * l_Radius);
             }
         }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float l_Z = Range(-1f, 1f);
-                float l_Angle = Range(0f, 2f * Mathf.PI);
-                float l_R = Mathf.Sqrt(1f - l_Z * l_Z);
-                return new Vector3(Mathf.Cos(l_Angle) * l_R, Mathf.Sin(l_Angle) * l_R, l_Z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
     }
     #endregion
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
         internal virtual string GetName() => m_Name;
         internal virtual void   SetName(string _Name) { m_Name = _Name ?? ""; }
 
-        public int GetInstanceID() => m_InstanceID;
-
         public override string ToString() => m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
         #endregion
 
@@ -67,12 +65,6 @@ namespace UnityEngine
             else if (!Engine.s_PendingDestroys.Contains(_Object)) Engine.s_PendingDestroys.Add(_Object);
         }
 
-        public static void DestroyImmediate(Object _Object)
-        {
-            if (IsNull(_Object)) return;
-            Engine.DestroyNow(_Object);
-        }
-
         public static void DontDestroyOnLoad(Object _Target)
         {
             GameObject l_GameObject = _Target as GameObject ?? (_Target as Component)?.gameObject;
@@ -83,23 +75,12 @@ namespace UnityEngine
         #endregion
 
         #region Instantiate
-        public static Object Instantiate(Object _Original) => Cloner.Clone(_Original, null, false, null, null);
-        public static Object Instantiate(Object _Original, Transform _Parent) => Cloner.Clone(_Original, _Parent, false, null, null);
-        public static Object Instantiate(Object _Original, Transform _Parent, bool _InWorldSpace) => Cloner.Clone(_Original, _Parent, _InWorldSpace, null, null);
-        public static Object Instantiate(Object _Original, Vector3 _Position, Quaternion _Rotation) => Cloner.Clone(_Original, null, true, _Position, _Rotation);
-        public static Object Instantiate(Object _Original, Vector3 _Position, Quaternion _Rotation, Transform _Parent) => Cloner.Clone(_Original, _Parent, true, _Position, _Rotation);
-
-        public static T Instantiate<T>(T _Original) where T : Object => (T)Cloner.Clone(_Original, null, false, null, null);
         public static T Instantiate<T>(T _Original, Transform _Parent) where T : Object => (T)Cloner.Clone(_Original, _Parent, false, null, null);
-        public static T Instantiate<T>(T _Original, Transform _Parent, bool _InWorldSpace) where T : Object => (T)Cloner.Clone(_Original, _Parent, _InWorldSpace, null, null);
         public static T Instantiate<T>(T _Original, Vector3 _Position, Quaternion _Rotation) where T : Object => (T)Cloner.Clone(_Original, null, true, _Position, _Rotation);
-        public static T Instantiate<T>(T _Original, Vector3 _Position, Quaternion _Rotation, Transform _Parent) where T : Object => (T)Cloner.Clone(_Original, _Parent, true, _Position, _Rotation);
         #endregion
 
         #region Find
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-        public static T FindObjectOfType<T>(bool _IncludeInactive) where T : Object => (T)FindObjectOfType(typeof(T), _IncludeInactive);
-        public static Object FindObjectOfType(Type _Type) => FindObjectOfType(_Type, false);
 
         public static Object FindObjectOfType(Type _Type, bool _IncludeInactive)
         {
@@ -115,8 +96,6 @@ namespace UnityEngine
             foreach (Object l_Object in Engine.FindAll(typeof(T), _IncludeInactive)) l_Result.Add((T)l_Object);
             return l_Result.ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type _Type) => new List<Object>(Engine.FindAll(_Type, false)).ToArray();
         #endregion
     }
 
@@ -124,7 +103,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string _Header) { header = _Header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string _Header) { } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute { public ContextMenu(string _ItemName) { } }
     [AttributeUsage(AttributeTargets.Class)]
@@ -134,8 +113,6 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type _Type) { m_Type0 = _Type; }
-        public RequireComponent(Type _Type, Type _Type1) { m_Type0 = _Type; m_Type1 = _Type1; }
-        public RequireComponent(Type _Type, Type _Type1, Type _Type2) { m_Type0 = _Type; m_Type1 = _Type1; m_Type2 = _Type2; }
     }
     #endregion
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
         public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-        public float mass { get { return m_Mass; } set { m_Mass = value; } }
 
         public void AddForce(Vector3 _Force, ForceMode _Mode = ForceMode.Force)
         {
@@ -122,21 +121,16 @@ namespace UnityEngine
     {
         private readonly Collider m_Collider;
         private readonly Rigidbody m_Rigidbody;
-        private readonly Vector3 m_RelativeVelocity;
 
-        internal Collision(Collider _Other, Vector3 _RelativeVelocity)
+        internal Collision(Collider _Other)
         {
             m_Collider = _Other;
             m_Rigidbody = _Other.attachedRigidbody;
-            m_RelativeVelocity = _RelativeVelocity;
         }
 
-        public Collider collider { get { return m_Collider; } }
-        public Rigidbody rigidbody { get { return m_Rigidbody; } }
         // As in Unity: the other rigidbody's object when it has one, else the other collider's.
         public GameObject gameObject { get { return m_Rigidbody != null ? m_Rigidbody.gameObject : m_Collider.gameObject; } }
         public Transform transform { get { return gameObject.transform; } }
-        public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
     }
 
     public static class Physics
@@ -219,10 +213,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Vector3 _VelocityA = _BodyA != null ? _BodyA.velocity : Vector3.zero;
-                    Vector3 _VelocityB = _BodyB != null ? _BodyB.velocity : Vector3.zero;
-                    Send(_A, _BodyA, "OnCollisionEnter", new Collision(_B, _VelocityA - _VelocityB));
-                    Send(_B, _BodyB, "OnCollisionEnter", new Collision(_A, _VelocityB - _VelocityA));
+                    Send(_A, _BodyA, "OnCollisionEnter", new Collision(_B));
+                    Send(_B, _BodyB, "OnCollisionEnter", new Collision(_A));
                 }
             }
         }

@@ -12,13 +12,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object _Message) => Write(null, _Message);
-        public static void Log(object _Message, Object _Context) => Write(null, _Message);
-        public static void LogFormat(string _Format, params object[] _Args) => Write(null, string.Format(_Format, _Args));
         public static void LogWarning(object _Message) => Write("Warning", _Message);
-        public static void LogWarning(object _Message, Object _Context) => Write("Warning", _Message);
         public static void LogError(object _Message) => Write("Error", _Message);
-        public static void LogError(object _Message, Object _Context) => Write("Error", _Message);
-        public static void LogException(Exception _Exception) => Engine.ReportException(_Exception, null);
 
         internal static void Write(string _Level, object _Message)
         {
@@ -32,8 +27,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int    targetFrameRate { get; set; } = -1;
-        public static bool   isPlaying => true;
-        public static bool   isEditor => false;
     }
     #endregion
 
@@ -42,12 +35,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1080;
         public static int height { get; private set; } = 1920;
-
-        public static void SetResolution(int _Width, int _Height, bool _FullScreen)
-        {
-            width = _Width;
-            height = _Height;
-        }
 
         internal static void Reset() { width = 1080; height = 1920; }
     }
@@ -157,9 +144,6 @@ namespace UnityEngine
         public static float  GetFloat(string _Key, float _Default = 0f) => Data.Floats.TryGetValue(_Key, out float l_V) ? l_V : _Default;
         public static string GetString(string _Key, string _Default = "") => Data.Strings.TryGetValue(_Key, out string l_V) ? l_V : _Default;
 
-        public static bool HasKey(string _Key) => Data.Ints.ContainsKey(_Key) || Data.Floats.ContainsKey(_Key) || Data.Strings.ContainsKey(_Key);
-        public static void DeleteKey(string _Key) { Remove(_Key); s_Dirty = true; }
-        public static void DeleteAll() { s_Store = new Store(); s_Dirty = true; }
         public static void Save() { s_Dirty = true; Flush(); }
 
         /// <summary>Writes pending changes (the engine calls it at the end of every frame, as a quit would).</summary>

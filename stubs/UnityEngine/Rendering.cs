@@ -96,10 +96,8 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Color m_Color = Color.white;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Color color { get { return m_Color; } set { m_Color = value; } }
     }
 
     public static class Gizmos
@@ -112,11 +110,5 @@ namespace UnityEngine
     [System.Serializable]
     public struct LayerMask
     {
-        [SerializeField] private int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-        public static implicit operator int(LayerMask _Mask) { return _Mask.m_Mask; }
-        public static implicit operator LayerMask(int _Value) { return new LayerMask { m_Mask = _Value }; }
     }
 }

@@ -21,8 +21,6 @@ namespace UnityEngine
         #region Load
         public static T Load<T>(string _Path) where T : Object => Load(_Path, typeof(T)) as T;
 
-        public static Object Load(string _Path) => Load(_Path, typeof(Object));
-
         public static Object Load(string _Path, Type _Type)
         {
             Object l_Asset = LoadAsset(Normalize(_Path), _Type);
@@ -35,8 +33,6 @@ namespace UnityEngine
             foreach (Object l_Asset in LoadAll(_Path, typeof(T))) l_Result.Add((T)l_Asset);
             return l_Result.ToArray();
         }
-
-        public static Object[] LoadAll(string _Path) => LoadAll(_Path, typeof(Object));
 
         /// <summary>Every asset under the folder (recursively) in ordinal path order, or the file itself, keeping those of _Type.</summary>
         public static Object[] LoadAll(string _Path, Type _Type)

@@ -8,40 +8,11 @@ namespace UnityEngine
     /// <summary>One loaded scene (or the DontDestroyOnLoad one); objects point at it.</summary>
     internal sealed class SceneData
     {
-        private static int s_NextHandle;
-
-        public readonly string Name;
-        public readonly int    BuildIndex;
-        public readonly int    Handle = ++s_NextHandle;
-
-        public SceneData(string _Name, int _BuildIndex)
-        {
-            Name = _Name;
-            BuildIndex = _BuildIndex;
-        }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        private readonly SceneData m_Data;
-
-        internal Scene(SceneData _Data) { m_Data = _Data; }
-
-        public string name       => m_Data?.Name;
-        public int    buildIndex => m_Data != null ? m_Data.BuildIndex : -1;
-        public int    handle     => m_Data != null ? m_Data.Handle : 0;
-        public bool   isLoaded   => m_Data != null;
-        public bool   IsValid()  => m_Data != null;
-
-        public static bool operator ==(Scene _A, Scene _B) => _A.m_Data == _B.m_Data;
-        public static bool operator !=(Scene _A, Scene _B) => _A.m_Data != _B.m_Data;
-        public override bool Equals(object _Other) => _Other is Scene l_S && l_S == this;
-        public override int GetHashCode() => handle;
-    }
-
     public static class SceneManager
     {
         internal sealed class SceneEntry
@@ -52,8 +23,8 @@ namespace UnityEngine.SceneManagement
         }
 
         private static readonly List<SceneEntry> s_Registered = new List<SceneEntry>();
-        internal static readonly SceneData s_DontDestroyScene = new SceneData("DontDestroyOnLoad", -1);
-        internal static SceneData  s_Active = new SceneData("Untitled", -1);
+        internal static readonly SceneData s_DontDestroyScene = new SceneData();
+        internal static SceneData  s_Active = new SceneData();
         internal static SceneData  s_Building;
         internal static SceneEntry s_Pending;
 
@@ -66,10 +37,6 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>Only single-mode loads exist, so one scene is loaded at a time.</summary>
         public static int sceneCount => 1;
-
-        public static int sceneCountInBuildSettings => s_Registered.Count;
-
-        public static Scene GetActiveScene() => new Scene(s_Active);
 
         public static void LoadScene(string _Name) => Request(s_Registered.Find(e => e.Name == _Name), _Name);
 
@@ -88,7 +55,7 @@ namespace UnityEngine.SceneManagement
         internal static void ResetScenes()
         {
             s_Registered.Clear();
-            s_Active = new SceneData("Untitled", -1);
+            s_Active = new SceneData();
             s_Building = null;
             s_Pending = null;
         }

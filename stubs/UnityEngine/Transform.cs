@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Transform: local position, rotation and scale under a parent; world = parent world * local.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3               m_LocalPosition = Vector3.zero;
         internal Quaternion            m_LocalRotation = Quaternion.identity;
@@ -30,14 +29,6 @@ namespace UnityEngine
                 return l_T;
             }
         }
-
-        public int childCount => m_Children.Count;
-
-        public Transform GetChild(int _Index) => m_Children[_Index];
-
-        public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0;
-
-        public void SetParent(Transform _Parent) => SetParent(_Parent, true);
 
         public void SetParent(Transform _Parent, bool _WorldPositionStays)
         {
@@ -74,30 +65,6 @@ namespace UnityEngine
             if (l_WasActive != l_IsActive) Engine.OnHierarchyActiveChanged(m_GameObject, l_IsActive);
         }
 
-        public Transform Find(string _Name)
-        {
-            // A path "A/B" walks down the children by name.
-            Transform l_Current = this;
-            foreach (string l_Part in _Name.Split('/'))
-            {
-                Transform l_Next = null;
-                foreach (Transform l_Child in l_Current.m_Children)
-                {
-                    if (l_Child.name == l_Part) { l_Next = l_Child; break; }
-                }
-                if (l_Next == null) return null;
-                l_Current = l_Next;
-            }
-            return l_Current;
-        }
-
-        public bool IsChildOf(Transform _Parent)
-        {
-            for (Transform l_T = this; l_T != null; l_T = l_T.m_Parent) if (l_T == _Parent) return true;
-            return false;
-        }
-
-        public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();
         #endregion
 
         #region Local and world values
@@ -117,12 +84,6 @@ namespace UnityEngine
         {
             get { return m_LocalScale; }
             set { m_LocalScale = value; }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 position
@@ -150,24 +111,6 @@ namespace UnityEngine
             get { return rotation * Vector3.forward; }
             set { rotation = Quaternion.LookRotation(value); }
         }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        }
-
-        public void SetPositionAndRotation(Vector3 _Position, Quaternion _Rotation)
-        {
-            position = _Position;
-            rotation = _Rotation;
-        }
         #endregion
 
         #region Conversions
@@ -184,50 +127,18 @@ namespace UnityEngine
             return new Vector3(Div(l_Local.x, m_LocalScale.x), Div(l_Local.y, m_LocalScale.y), Div(l_Local.z, m_LocalScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 _Direction) => rotation * _Direction;
-        public Vector3 InverseTransformDirection(Vector3 _Direction) => Quaternion.Inverse(rotation) * _Direction;
-        public Vector3 TransformVector(Vector3 _Vector) => TransformPoint(_Vector) - TransformPoint(Vector3.zero);
-
         private static float Div(float _A, float _B) => _B == 0f ? 0f : _A / _B;
         #endregion
 
         #region Movement
-        public void Translate(Vector3 _Translation) => Translate(_Translation, Space.Self);
-
-        public void Translate(Vector3 _Translation, Space _RelativeTo)
-        {
-            position += _RelativeTo == Space.World ? _Translation : TransformDirection(_Translation);
-        }
-
-        public void Rotate(Vector3 _Eulers) => Rotate(_Eulers, Space.Self);
-
-        public void Rotate(Vector3 _Eulers, Space _RelativeTo)
-        {
-            Quaternion l_Rotation = Quaternion.Euler(_Eulers);
-            if (_RelativeTo == Space.Self) localRotation = m_LocalRotation * l_Rotation;
-            else rotation = l_Rotation * rotation;
-        }
-
-        public void Rotate(float _X, float _Y, float _Z) => Rotate(new Vector3(_X, _Y, _Z), Space.Self);
-
-        public void Rotate(Vector3 _Axis, float _Angle) => Rotate(_Axis, _Angle, Space.Self);
-
         public void Rotate(Vector3 _Axis, float _Angle, Space _RelativeTo)
         {
             if (_RelativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(_Angle, _Axis);
             else rotation = Quaternion.AngleAxis(_Angle, _Axis) * rotation;
         }
 
-        public void RotateAround(Vector3 _Point, Vector3 _Axis, float _Angle)
-        {
-            Quaternion l_Rotation = Quaternion.AngleAxis(_Angle, _Axis);
-            position = _Point + l_Rotation * (position - _Point);
-            rotation = l_Rotation * rotation;
-        }
-
         public void LookAt(Transform _Target) => LookAt(_Target, Vector3.up);
         public void LookAt(Transform _Target, Vector3 _WorldUp) { if (_Target) LookAt(_Target.position, _WorldUp); }
-        public void LookAt(Vector3 _WorldPosition) => LookAt(_WorldPosition, Vector3.up);
 
         public void LookAt(Vector3 _WorldPosition, Vector3 _WorldUp)
         {

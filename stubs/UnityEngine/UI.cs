@@ -44,10 +44,8 @@ namespace UnityEngine.UI
 
     public class Selectable : EventSystems.UIBehaviour
     {
-        [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Graphic m_TargetGraphic;
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         /// <summary>The graphic the button tints; when none is set, the Image on the same object.</summary>
         public Graphic targetGraphic { get { return m_TargetGraphic != null ? m_TargetGraphic : GetComponent<Image>(); } set { m_TargetGraphic = value; } }
         public Image image { get { return targetGraphic as Image; } set { m_TargetGraphic = value; } }

@@ -9,7 +9,6 @@ using UnityEngine.Purchasing;
 public interface IPurchaseDelegate
 {
     void OnInitializeSuccess();
-    void OnInitializeFailure(InitializationFailureReason reason);
     void OnPurchaseComplete(string productId);
     void OnPurchaseFailure(string productId, PurchaseFailureReason reason);
 }
