@@ -40,9 +40,8 @@ public static class Host
             case "click":
                 return Click(string.Join(" ", l_Words.Skip(1)));
             case "touch":
-                return Finger(true, l_Words);
             case "drag":
-                return Finger(true, l_Words);
+                return Finger(l_Words);
             case "release":
                 Input.SetMouse(false, Input.mousePosition);
                 Engine.Frame();
@@ -71,9 +70,9 @@ public static class Host
         return "";
     }
 
-    private static string Finger(bool _Down, string[] _Words)
+    private static string Finger(string[] _Words)
     {
-        Input.SetMouse(_Down, new Vector3(Number(_Words[1]), Number(_Words[2]), 0));
+        Input.SetMouse(true, new Vector3(Number(_Words[1]), Number(_Words[2]), 0));
         Engine.Frame();
         return "";
     }
