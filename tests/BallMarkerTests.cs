@@ -6,7 +6,7 @@ using Xunit;
 public class BallMarkerTests : Play
 {
     [Fact]
-    public void MarkerTakesTheHolderColourAndStaysOnScreenEdge()
+    public void MarkerTakesTheHolderColourAndStaysOnScreenEdgeAndALooseBallInSightGetsTheGroundSign()
     {
         Start();
         Do("click Play", "wait 0.05");
@@ -37,5 +37,11 @@ public class BallMarkerTests : Play
         Do("wait 0.05");
         Assert.Null(Ball.Instance.Holder);
         Assert.Equal(Color.white, l_Marker.color);
+
+        // A loose ball in sight: the ground sign instead of the edge marker.
+        Ball.Instance.transform.position = l_User.transform.position + new Vector3(0, 5, 60);
+        Do("wait 0.05");
+        Assert.True(l_GroundSign.activeSelf);
+        Assert.False(l_Marker.gameObject.activeSelf);
     }
 }

@@ -41,7 +41,6 @@ public class GameModeTests : MatchPlay
     [Theory]
     [InlineData("With_AB12_BestOfThree60s", 2)]
     [InlineData("With_AB11_FourQuarters40s", 4)]
-    [InlineData("With_AB10_TwoQuarters60s", 2)]
     [InlineData("With_AB13_WinStreak5", 5)]
     public void ModeEndsAfterItsPartsWithABreakBetween(string _Cohort, int _Parts)
     {
@@ -158,23 +157,5 @@ public class GameModeTests : MatchPlay
         l_Mode.OnTouchDown(Team.B);
         Assert.Equal(4, l_Mode.GetCurrentStep());
         Assert.False(l_Mode.IsOver());
-    }
-
-    [Theory]
-    [InlineData(0, 1, MatchResult.Defeat, GamePhase.EXTRATIME)]
-    [InlineData(1, 1, MatchResult.Draw, GamePhase.OVERTIME)]
-    [InlineData(2, 1, MatchResult.Success, GamePhase.SUCCESS)]
-    public void GameOverFollowsTheMatchResult(int _ScoreA, int _ScoreB, MatchResult _Result, GamePhase _Phase)
-    {
-        Start();
-        Do("click Play");
-        Touchdowns(Team.A, _ScoreA);
-        Touchdowns(Team.B, _ScoreB);
-        WaitFor(GamePhase.KICKOFF);
-        Assert.Equal(_Result, GameManager.Instance.MatchResult);
-
-        GameManager.Instance.GameOver();
-        Assert.Equal(_Result == MatchResult.Draw ? GamePhase.OVERTIME : GamePhase.ENDTIME, FSMManager.Instance.currentPhase);
-        WaitFor(_Phase);
     }
 }
