@@ -52,7 +52,7 @@ public class CameraShake : SingletonMB<CameraShake>
         }
 
         // Five 0.05 s steps, 0.25 s in all; Heavy reaches 3 units on x, y and z.
-        Sequence l_ShakeSequence = DOTween.Sequence();
+        Sequence l_ShakeSequence = DOTween.Sequence().SetUpdate(UpdateType.Manual, true);
 
         l_ShakeSequence.Append(transform.DOLocalMove(new Vector3(l_Value, 0, 0), 0.05f).SetUpdate(UpdateType.Manual, true));
         l_ShakeSequence.Append(transform.DOLocalMove(new Vector3(l_Value, 0, l_Value), 0.05f).SetUpdate(UpdateType.Manual, true));

@@ -118,6 +118,7 @@ public class Dash
     {
         m_PhysicBody.RotationActive = false;
         IsDashing = true;
+        IsDashReady = false;
 
         m_PhysicBody.Speed = m_PhysicBody.Speed * 3;
 
@@ -155,6 +156,7 @@ public class Dash
     /// </summary>
     void InitializeDash()
     {
+        SkipDash();
         m_PhysicBody.Speed = 0;
 
         IsDashing = false;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 
 public class InventoryTracker
@@ -24,7 +25,7 @@ public class InventoryTracker
         set
         {
             m_LastLogin = value;
-            m_LastLoginPersistentDate.Value = m_LastLogin.ToString("D");
+            m_LastLoginPersistentDate.Value = m_LastLogin.ToString("D", CultureInfo.InvariantCulture);
         }
     }
 
@@ -34,8 +35,8 @@ public class InventoryTracker
 
     public void StartTracking()
     {
-        m_LastLoginPersistentDate = new PersistentVariable<string>("LastLogin", DateTime.MinValue.ToString("D"));
-        m_LastLogin = DateTime.Parse(m_LastLoginPersistentDate.Value);
+        m_LastLoginPersistentDate = new PersistentVariable<string>("LastLogin", DateTime.MinValue.ToString("D", CultureInfo.InvariantCulture));
+        m_LastLogin = DateTime.Parse(m_LastLoginPersistentDate.Value, CultureInfo.InvariantCulture);
 
         m_Inventory = SingletonMB<InventoryManager>.Instance;
         m_PlayerManager = SingletonMB<PlayerManager>.Instance;

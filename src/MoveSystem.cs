@@ -198,8 +198,8 @@ public class MoveSystem : MonoBehaviour
                 // The player drops the ball if it holds it before being knocked down.
                 m_Ball.CheckDropBall(m_Player);
                 // Reset is called by name through Invoke, so renaming it silently breaks recovery.
-                // Nothing here cancels a pending Invoke, so a second knock-down can queue another
-                // one.
+                // A pending Reset of an earlier knock-down is cancelled first.
+                CancelInvoke("Reset");
                 Invoke("Reset", m_StateDuration.m_BumpDuration);
                 break;
 
@@ -209,6 +209,7 @@ public class MoveSystem : MonoBehaviour
                 // player away.
                 SetUpRagDoll(m_Player);
                 m_Player.Respawn();
+                CancelInvoke("Reset");
                 Invoke("Reset", m_StateDuration.m_RagDollDuration);
                 break;
 

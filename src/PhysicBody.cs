@@ -167,11 +167,10 @@ public class PhysicBody : MonoBehaviour
             case MoveState.Run:
                 RotationActive = true;
                 CollisionActive = true;
-                // Run leaves MinSpeed alone and writes AngularSpeed, which the getter recomputes
-                // anyway. Sprint sets MinAngularSpeed instead.
+                // Run leaves MinSpeed alone.
                 MaxSpeed = m_MoveCaracs.m_MaxSpeed;
                 Acceleration = m_MoveCaracs.m_Acceleration;
-                AngularSpeed = m_MoveCaracs.m_AngularSpeedMin;
+                MinAngularSpeed = m_MoveCaracs.m_AngularSpeedMin;
                 MaxAngularSpeed = m_MoveCaracs.m_AngularSpeedMax;
                 BumpSpeed = 0;
                 break;

@@ -29,6 +29,8 @@ public class PitchManager : SingletonMB<PitchManager>
         }
         set
         {
+            if (s_PersistentPitchIndex == null)
+                s_PersistentPitchIndex = new PersistentVariable<int>(c_PitchIndexPrefKey, c_DefaultPitchIndex);
             s_PersistentPitchIndex.Value = value;
         }
     }

@@ -46,7 +46,7 @@ public class PlayerGenerator : MonoBehaviour
             new Carac(this.m_MinMove.m_AngularSpeedMin, this.m_MaxMove.m_AngularSpeedMin, this.m_AverageMove.m_AngularSpeedMin, this.m_StepMove.m_AngularSpeedMin, true),
             new Carac(this.m_MinMove.m_AngularSpeedMax, this.m_MaxMove.m_AngularSpeedMax, this.m_AverageMove.m_AngularSpeedMax, this.m_StepMove.m_AngularSpeedMax, true),
             new Carac(this.m_MinMove.m_Acceleration, this.m_MaxMove.m_Acceleration, this.m_AverageMove.m_Acceleration, this.m_StepMove.m_Acceleration, true),
-            new Carac(this.m_MinBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_MaxBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_AverageBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_StepBehaviour.m_DefendTouchDown.m_ReactionTime, true),
+            new Carac(this.m_MinBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_MaxBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_AverageBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_StepBehaviour.m_DefendTouchDown.m_ReactionTime, false),
         };
         // The first three entries are movement stats where higher is stronger. The last four pass
         // false, so a lower reaction time counts as stronger.
@@ -54,10 +54,10 @@ public class PlayerGenerator : MonoBehaviour
             new Carac(this.m_MinMove.m_MaxSpeedWithBall, this.m_MaxMove.m_MaxSpeedWithBall, this.m_AverageMove.m_MaxSpeedWithBall, this.m_StepMove.m_MaxSpeedWithBall, true),
             new Carac(this.m_MinMove.m_AngularSpeedWithBall, this.m_MaxMove.m_AngularSpeedWithBall, this.m_AverageMove.m_AngularSpeedWithBall, this.m_StepMove.m_AngularSpeedWithBall, true),
             new Carac(this.m_MinMove.m_AccelerationWithBall, this.m_MaxMove.m_AccelerationWithBall, this.m_AverageMove.m_AccelerationWithBall, this.m_StepMove.m_AccelerationWithBall, true),
-            new Carac(this.m_MinBehaviour.m_DodgeNearestToSelf.m_ReactionTime, this.m_MaxBehaviour.m_DodgeNearestToSelf.m_ReactionTime, this.m_MaxBehaviour.m_DodgeNearestToSelf.m_ReactionTime, this.m_MaxBehaviour.m_DodgeNearestToSelf.m_ReactionTime, false),
-            new Carac(this.m_MinBehaviour.m_BumpNearestToBall.m_ReactionTime, this.m_MaxBehaviour.m_BumpNearestToBall.m_ReactionTime, this.m_MaxBehaviour.m_BumpNearestToBall.m_ReactionTime, this.m_MaxBehaviour.m_BumpNearestToBall.m_ReactionTime, false),
-            new Carac(this.m_MinBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_MaxBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_MaxBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_MaxBehaviour.m_DefendTouchDown.m_ReactionTime, false),
-            new Carac(this.m_MinBehaviour.m_StraightToBall.m_ReactionTime, this.m_MaxBehaviour.m_StraightToBall.m_ReactionTime, this.m_MaxBehaviour.m_StraightToBall.m_ReactionTime, this.m_MaxBehaviour.m_StraightToBall.m_ReactionTime, false),
+            new Carac(this.m_MinBehaviour.m_DodgeNearestToSelf.m_ReactionTime, this.m_MaxBehaviour.m_DodgeNearestToSelf.m_ReactionTime, this.m_AverageBehaviour.m_DodgeNearestToSelf.m_ReactionTime, this.m_StepBehaviour.m_DodgeNearestToSelf.m_ReactionTime, false),
+            new Carac(this.m_MinBehaviour.m_BumpNearestToBall.m_ReactionTime, this.m_MaxBehaviour.m_BumpNearestToBall.m_ReactionTime, this.m_AverageBehaviour.m_BumpNearestToBall.m_ReactionTime, this.m_StepBehaviour.m_BumpNearestToBall.m_ReactionTime, false),
+            new Carac(this.m_MinBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_MaxBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_AverageBehaviour.m_DefendTouchDown.m_ReactionTime, this.m_StepBehaviour.m_DefendTouchDown.m_ReactionTime, false),
+            new Carac(this.m_MinBehaviour.m_StraightToBall.m_ReactionTime, this.m_MaxBehaviour.m_StraightToBall.m_ReactionTime, this.m_AverageBehaviour.m_StraightToBall.m_ReactionTime, this.m_StepBehaviour.m_StraightToBall.m_ReactionTime, false),
         };
         this.m_CaracManager = new CaracManager(_DefensiveCaracConfig, _OffensiveCaracConfig);
     }

@@ -73,6 +73,11 @@ public class PlayerSkin : MonoBehaviour
         gameObject.SetActive(m_InventoryManager.GetPlayerSkin().m_SkinID == m_SkinID);
     }
 
+    private void OnDestroy()
+    {
+        IsSkinRefreshed = false;
+    }
+
     private void SubscribeEvents(bool _IsSubscribed)
     {
         if (_IsSubscribed)

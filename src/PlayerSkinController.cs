@@ -80,6 +80,11 @@ public class PlayerSkinController : MonoBehaviour, Celebration
         Material = m_InventoryManager.GetPlayerTeamColor().m_TeamMat;
     }
 
+    private void OnDestroy()
+    {
+        IsSkinRefreshed = false;
+    }
+
     private void SubscribeEvents(bool _IsSubscribed)
     {
         if(_IsSubscribed)

@@ -85,7 +85,7 @@ public class ScreenShaker : SingletonMB<ScreenShaker>
 
     public void Wave(bool _FadeOut = true)
     {
-        Wave(Vector3.right, c_DefaultWaveIntensity, c_DefaultShakeIntensity, _FadeOut);
+        Wave(Vector3.right, c_DefaultWaveIntensity, c_DefaultDuration, _FadeOut);
     }
 
     public void Wave(Vector3 _Axis, float _Intensity, float _Duration, bool _FadeOut = true)
@@ -111,7 +111,7 @@ public class ScreenShaker : SingletonMB<ScreenShaker>
 
             m_Transform.rotation = l_BaseRot;
             // Angle in degrees about the local axis, always from the base rotation.
-            m_Transform.Rotate(_Axis, _Intensity * l_Sign, Space.Self);
+            m_Transform.Rotate(_Axis, l_Intensity * l_Sign, Space.Self);
 
             yield return new WaitForEndOfFrame();
 

@@ -118,8 +118,8 @@ public class TouchdownStreakMode : GameMode
 
 	public override void GetGameProgress(out int _ScoreA, out int _ScoreB)
     {
-        // With the streak at 2, a win gives 3 and a loss gives 1.
-        _ScoreA = GetCurrentStep() + (LastGameWasLost ? -1 : 1);
+        // The streak already counts the last touchdown: from 2, a win gives 3 and a loss gives 1.
+        _ScoreA = GetCurrentStep();
         _ScoreB = 0;
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Persistent user settings. Each value is loaded lazily on first read and shared statically across
+/// Persistent user settings. Each value is loaded lazily on first use and shared statically across
 /// instances.
 /// </summary>
 public class UserInfo : SingletonMB<UserInfo>
@@ -35,6 +35,8 @@ public class UserInfo : SingletonMB<UserInfo>
         }
         set
         {
+            if (s_PersistentNickname == null)
+                s_PersistentNickname = new PersistentVariable<string>(c_NamePrefKey, c_DefaultName);
             s_PersistentNickname.Value = value;
         }
     }
@@ -58,6 +60,8 @@ public class UserInfo : SingletonMB<UserInfo>
         }
         set
         {
+            if (s_PersistentVibration == null)
+                s_PersistentVibration = new PersistentVariable<bool>(c_VibrationPrefKey, c_DefaultVibration);
             s_PersistentVibration.Value = value;
         }
     }
@@ -75,12 +79,14 @@ public class UserInfo : SingletonMB<UserInfo>
         {
             if (s_PersistentCurrency == null)
             {
-                s_PersistentCurrency = new PersistentVariable<int>(c_CurrencyPrefKey, 88888888);
+                s_PersistentCurrency = new PersistentVariable<int>(c_CurrencyPrefKey, c_DefaultCurrency);
             }
             return s_PersistentCurrency.Value;
         }
         set
         {
+            if (s_PersistentCurrency == null)
+                s_PersistentCurrency = new PersistentVariable<int>(c_CurrencyPrefKey, c_DefaultCurrency);
             s_PersistentCurrency.Value = value;
             if (OnCurrencyChange != null)
                 OnCurrencyChange(value);
@@ -119,6 +125,8 @@ public class UserInfo : SingletonMB<UserInfo>
             // Mirrors the value into the serialized field shown in the Inspector. Reading the
             // count does not update that field.
             m_MatchedPlayed = value;
+            if (s_PersistentNbMatchPlayed == null)
+                s_PersistentNbMatchPlayed = new PersistentVariable<int>(c_NbMatchPlayedPrefKey, c_DefaultNbMatchPlayed);
             s_PersistentNbMatchPlayed.Value = value;
         }
     }

@@ -30,6 +30,9 @@ public class CohortTests : Play
         Do("release");
 
         Assert.True(UserSpeed > 2.5f * l_Speed, "speed " + UserSpeed);
+        float l_DashSpeed = UserSpeed;
+        Do("touch 540 500", "release"); // a second release while the dash runs
+        Assert.True(UserSpeed < 1.5f * l_DashSpeed, "speed " + UserSpeed);
     }
 
     [Fact]

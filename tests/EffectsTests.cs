@@ -91,5 +91,11 @@ public class EffectsTests : Play
         Assert.Contains(l_Probe.m_Rotations, x => Mathf.Abs(Quaternion.Angle(x, l_BaseRotation * Quaternion.Euler(10, 0, 0))) < 0.1f);
         Assert.Contains(l_Probe.m_Rotations, x => Mathf.Abs(Quaternion.Angle(x, l_BaseRotation * Quaternion.Euler(-10, 0, 0))) < 0.1f);
         Assert.Equal(l_BaseRotation, l_Screen.rotation);
+
+        // Fading out, the swings back come smaller than the first one.
+        l_Probe.m_Rotations.Clear();
+        ScreenShaker.Instance.Wave(Vector3.right, 10f, 0.4f);
+        Do("wait 0.5");
+        Assert.All(l_Probe.m_Rotations, x => Assert.True(Quaternion.Angle(x, l_BaseRotation * Quaternion.Euler(-10, 0, 0)) > 1f));
     }
 }

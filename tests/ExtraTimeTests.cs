@@ -28,4 +28,13 @@ public class ExtraTimeTests : MatchPlay
         Assert.Equal(GamePhase.FAILURE, FSMManager.Instance.currentPhase);
         Assert.Contains("text FailureTitle: DEFEAT", Do("screen"));
     }
+
+    [Fact]
+    public void WithoutExtraTimeADefeatEndsTheMatch()
+    {
+        StartShortMatch();
+        GameManager.Instance.ExtraTimeActive = false;
+        Score(Team.B);
+        WaitFor(GamePhase.FAILURE);
+    }
 }

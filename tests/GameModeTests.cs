@@ -149,6 +149,8 @@ public class GameModeTests : MatchPlay
 
         l_Mode.OnTouchDown(Team.B);
         Assert.Equal(0, l_Mode.GetCurrentStep());
+        GameManager.Instance.GetGameProgress(out int l_Progress, out _);
+        Assert.Equal(0, l_Progress);
         for (int i = 0; i < 6; i++)
             l_Mode.OnTouchDown(Team.A);
         Assert.Equal(5, l_Mode.GetCurrentStep());
@@ -156,6 +158,8 @@ public class GameModeTests : MatchPlay
         Assert.False(l_Mode.IsWinner(Team.B));
         l_Mode.OnTouchDown(Team.B);
         Assert.Equal(4, l_Mode.GetCurrentStep());
+        GameManager.Instance.GetGameProgress(out l_Progress, out _);
+        Assert.Equal(4, l_Progress);
         Assert.False(l_Mode.IsOver());
     }
 }

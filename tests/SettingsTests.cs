@@ -1,3 +1,4 @@
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -7,10 +8,14 @@ public class SettingsTests : MatchPlay
     [Fact]
     public void SettingsAreKeptAcrossARestart()
     {
+        CultureInfo l_Culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR"); // the device's language at first entry
         StartShortMatch();
+        CultureInfo.CurrentCulture = l_Culture;
         // The defaults, as a settings screen would show them before the user changes them.
         Assert.Equal("You", UserInfo.Instance.Name);
         Assert.True(UserInfo.Instance.IsVibration);
+        Assert.Equal(0, UserInfo.Instance.Currency);
         UserInfo.Instance.Name = "Zed";
         UserInfo.Instance.IsVibration = false;
         int l_Currency = UserInfo.Instance.Currency + 450;

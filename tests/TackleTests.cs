@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class TackleTests : Play
+public class TackleTests : MatchPlay
 {
     [Fact]
     public void RunnerTakesTheBallAndTheBeatenHolderIsRagdolledThenRecovers()
@@ -11,11 +11,13 @@ public class TackleTests : Play
         Do("click Play");
         Player l_User = User();
         Player l_Holder = PlayerManager.Instance.GetPlayersFrom(Team.B)[0];
+        int l_SkinHandlers = InventoryManager.Instance.OnPlayerSkinChanged.GetInvocationList().Length;
 
         Do("touch 540 800", "drag 540 1100", "wait 0.3");
         Assert.Equal(MoveState.Run, l_User.State);
 
         // A computer player holding the ball, just ahead of the running user.
+        float l_MinTurn = l_Holder.m_MoveSystem.m_PhysicBody.MinAngularSpeed;
         Ball.Instance.Holder = l_Holder;
         l_Holder.State = MoveState.BallHolder;
         l_Holder.transform.position = l_User.transform.position + new Vector3(0, 0, 25);
@@ -29,9 +31,15 @@ public class TackleTests : Play
         Do("release", "wait 2.5");
         Assert.NotEqual(MoveState.Ragdoll, l_Holder.State);
         Assert.True(l_Holder.m_MoveSystem.m_PhysicBody.MovementActive);
+        Assert.Equal(l_MinTurn, l_Holder.m_MoveSystem.m_PhysicBody.MinAngularSpeed); // no longer the holder's
         Vector3 l_Recovered = l_Holder.transform.position;
         Do("wait 0.5");
         Assert.NotEqual(l_Recovered, l_Holder.transform.position);
+
+        // The next kickoff destroys the ragdoll, and its skins leave the inventory's events.
+        Score(Team.A);
+        WaitFor(GamePhase.KICKOFF);
+        Assert.Equal(l_SkinHandlers, InventoryManager.Instance.OnPlayerSkinChanged.GetInvocationList().Length);
     }
 
     /// <summary>

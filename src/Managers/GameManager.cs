@@ -256,17 +256,15 @@ namespace Managers
         public void GameOver()
         {
             // Extra time follows only a defeat and a golden-goal overtime only a draw, each only
-            // when enabled.
+            // when enabled; otherwise the results load.
             switch (MatchResult)
             {
-                case MatchResult.Defeat:
-                    if (ExtraTimeActive)
-                        TransitionTo(GamePhase.EXTRATIME);
+                case MatchResult.Defeat when ExtraTimeActive:
+                    TransitionTo(GamePhase.EXTRATIME);
                     break;
 
-                case MatchResult.Draw:
-                    if (OverTimeActive)
-                        TransitionTo(GamePhase.OVERTIME);
+                case MatchResult.Draw when OverTimeActive:
+                    TransitionTo(GamePhase.OVERTIME);
                     break;
 
                 default:

@@ -18,7 +18,6 @@ namespace DG.Tweening
         internal float m_Delay;
         internal UpdateType m_UpdateType = UpdateType.Normal;
         internal bool m_IsIndependentUpdate;
-        internal bool m_UpdateSet;
         internal bool m_Complete;
         private float m_DelayLeft = -1f;
 
@@ -177,21 +176,14 @@ namespace DG.Tweening
         {
             _Tween.m_UpdateType = _UpdateType;
             _Tween.m_IsIndependentUpdate = _IsIndependentUpdate;
-            _Tween.m_UpdateSet = true;
             return _Tween;
         }
 
         /// <summary>
-        /// Plays _Tween after the sequence's previous ones. A sequence whose own update was never set takes that of its
-        /// first tween, so a sequence of manual tweens is advanced by DOTween.ManualUpdate as its tweens ask.
+        /// Plays _Tween after the sequence's previous ones, on the sequence's update: the update set on _Tween is not used.
         /// </summary>
         public static Sequence Append(this Sequence _Sequence, Tween _Tween)
         {
-            if (!_Sequence.m_UpdateSet && _Sequence.m_Tweens.Count == 0)
-            {
-                _Sequence.m_UpdateType = _Tween.m_UpdateType;
-                _Sequence.m_IsIndependentUpdate = _Tween.m_IsIndependentUpdate;
-            }
             DOTween.Nest(_Tween);
             _Sequence.m_Tweens.Add(_Tween);
             return _Sequence;
