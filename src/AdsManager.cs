@@ -33,18 +33,18 @@ public class AdsManager : SingletonMB<AdsManager>
     /// The reward depends on the phase passed in: a win refreshes XP, a loss grants extra time. Any
     /// other phase grants nothing even when the video was watched.
     /// </summary>
-    public void ShowRV(GamePhase _GameState)
+    public void ShowRV(GamePhase _GamePhase)
     {
         VoodooSauce.ShowRewardedVideo(delegate (bool _Watched)
         {
             if (_Watched)
             {
-                switch (_GameState)
+                switch (_GamePhase)
                 {
                     // Refresh XP
                     case GamePhase.SUCCESS:
 
-                        RankingManager.Instance.RefreshXP(_GameState);
+                        RankingManager.Instance.RefreshXP(_GamePhase);
 
                         break;
 

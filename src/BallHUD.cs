@@ -150,7 +150,6 @@ public class BallHUD : MonoBehaviour
 
     private bool IsBallOutOfSight(ref Vector3 _Intersection)
     {
-        var _HudHalfWidth = m_HudSize;
         // The offset is reset each frame, and only the first crossed edge sets it.
         m_ScreenSideOffset = Vector2.zero;
 
@@ -159,21 +158,21 @@ public class BallHUD : MonoBehaviour
         _Intersection = GetCameraGroundEdgeIntersection(m_FloorClipPoints[0], m_FloorClipPoints[1], Color.red);
         if (_Intersection != Vector3.zero)
         {
-            m_ScreenSideOffset += Vector2.down * _HudHalfWidth;
+            m_ScreenSideOffset += Vector2.down * m_HudSize;
             return true;
         }
 
         _Intersection = GetCameraGroundEdgeIntersection(m_FloorClipPoints[0], m_FloorClipPoints[2], Color.blue);
         if (_Intersection != Vector3.zero)
         {
-            m_ScreenSideOffset += Vector2.right * _HudHalfWidth;
+            m_ScreenSideOffset += Vector2.right * m_HudSize;
             return true;
         }
 
         _Intersection = GetCameraGroundEdgeIntersection(m_FloorClipPoints[1], m_FloorClipPoints[3], Color.cyan);
         if (_Intersection != Vector3.zero)
         {
-            m_ScreenSideOffset += Vector2.left * _HudHalfWidth;
+            m_ScreenSideOffset += Vector2.left * m_HudSize;
             return true;
         }
 
@@ -219,19 +218,18 @@ public class BallHUD : MonoBehaviour
         }
 
         _IntoArray = new Vector3[4];
-        var _FieldOfView = m_Camera.fieldOfView * 0.5f * Mathf.Deg2Rad;
+        var _HalfFieldOfView = m_Camera.fieldOfView * 0.5f * Mathf.Deg2Rad;
         var _ClippingDistance = m_Camera.nearClipPlane;
         // Half the near-plane height from half the vertical FOV; width follows by multiplying by
         // the aspect ratio.
-        var _Right = _ClippingDistance * Mathf.Tan(_FieldOfView);
-        float _Right2;
-        _Right2 = _Right * m_Camera.aspect;
+        var _HalfHeight = _ClippingDistance * Mathf.Tan(_HalfFieldOfView);
+        var _HalfWidth = _HalfHeight * m_Camera.aspect;
         // Points 0 and 1 are the bottom corners, raised by m_offsetBot; points 2 and 3 are the top
         // corners.
-        _IntoArray[0] = _CamRotation * new Vector3(_Right2, -_Right + m_offsetBot, _ClippingDistance) + _CamPosition;
-        _IntoArray[1] = _CamRotation * new Vector3(-_Right2, -_Right + m_offsetBot, _ClippingDistance) + _CamPosition;
-        _IntoArray[2] = _CamRotation * new Vector3(_Right2, _Right, _ClippingDistance) + _CamPosition;
-        _IntoArray[3] = _CamRotation * new Vector3(-_Right2, _Right, _ClippingDistance) + _CamPosition;
+        _IntoArray[0] = _CamRotation * new Vector3(_HalfWidth, -_HalfHeight + m_offsetBot, _ClippingDistance) + _CamPosition;
+        _IntoArray[1] = _CamRotation * new Vector3(-_HalfWidth, -_HalfHeight + m_offsetBot, _ClippingDistance) + _CamPosition;
+        _IntoArray[2] = _CamRotation * new Vector3(_HalfWidth, _HalfHeight, _ClippingDistance) + _CamPosition;
+        _IntoArray[3] = _CamRotation * new Vector3(-_HalfWidth, _HalfHeight, _ClippingDistance) + _CamPosition;
     }
 
     private void SetColor(Team _Team, Color _Color)

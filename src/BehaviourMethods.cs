@@ -17,14 +17,14 @@ public static class BehaviourMethods
     {
         // Sorts the whole set; an empty set throws on [0], and ties keep input order because
         // OrderBy is stable.
-        List<Player> l_SortedPlayers = _Players.OrderBy(x => x.SqrtDistanceFrom(_Target)).ToList();
+        List<Player> l_SortedPlayers = _Players.OrderBy(x => x.SqrDistanceFrom(_Target)).ToList();
         return l_SortedPlayers[0];
     }
 
     public static Player GetNearestFromTarget(IEnumerable<Player> _Players,
                                               Vector3 _TargetPosition)
     {
-        List<Player> l_SortedPlayers = _Players.OrderBy(x => x.SqrtDistanceFrom(_TargetPosition)).ToList();
+        List<Player> l_SortedPlayers = _Players.OrderBy(x => x.SqrDistanceFrom(_TargetPosition)).ToList();
         return l_SortedPlayers[0];
     }
     
@@ -37,7 +37,7 @@ public static class BehaviourMethods
     /// <summary>
     /// Returns the shared s_Players list, which the next call clears; copy it before calling again.
     /// </summary>
-    public static List<Player> GetPlayersWithinDistanceFromTarget(Transform _Target, float _SqrtDistance, Transform _ToIgnore)
+    public static List<Player> GetPlayersWithinDistanceFromTarget(Transform _Target, float _SqrDistance, Transform _ToIgnore)
     {
         if (s_SearchBuffer == null)
         {
@@ -59,14 +59,14 @@ public static class BehaviourMethods
         // Checked first, so when nothing is present the empty list returns without a search.
         if (!MapManager.Instance.IsEntityPresent(_ToIgnore.gameObject,
                                          _Target.position,
-                                         _SqrtDistance,
+                                         _SqrDistance,
                                          -1))
         {
             return s_Players;
         }
         MapManager.Instance.FindEntities(_ToIgnore.gameObject,
                                  _Target.position,
-                                 _SqrtDistance,
+                                 _SqrDistance,
                                  ref s_SearchBuffer,
                                  -1);
         
@@ -81,10 +81,10 @@ public static class BehaviourMethods
     
     public static List<Player> GetPlayersWithinDistanceFromTarget(List<Player> _OpponentPlayers,
                                                                    Transform _Target,
-                                                                   float _SqrtDistance)
+                                                                   float _SqrDistance)
     {
         // Strict comparison: a player exactly at the limit is left out.
-        return _OpponentPlayers.FindAll(x => x.SqrtDistanceFrom(_Target) < _SqrtDistance);
+        return _OpponentPlayers.FindAll(x => x.SqrDistanceFrom(_Target) < _SqrDistance);
     }
     
     public static List<Player> GetOpponentsWithinDistanceFromTarget(Player _Player,
@@ -111,12 +111,12 @@ public static class BehaviourMethods
 
     public static Vector3 GetNearestTouchdownPosition(Player _Player, Ball _Ball)
     {
-        const float c_YTop   = 25;
+        const float c_PastPitchZ = 25;
         // Team A aims 25 past +m_PitchSizeZ and team B 25 past the negative end; pitch 50 gives 75
-        // or -75. l_TargetY holds the z coordinate.
-        float       l_TargetY = _Player.Team == Team.A ? _Ball.m_PitchSizeZ + c_YTop : -_Ball.m_PitchSizeZ - c_YTop;
+        // or -75.
+        float       l_TargetZ = _Player.Team == Team.A ? _Ball.m_PitchSizeZ + c_PastPitchZ : -_Ball.m_PitchSizeZ - c_PastPitchZ;
 
-        return new Vector3(_Player.transform.position.x, 0, l_TargetY);
+        return new Vector3(_Player.transform.position.x, 0, l_TargetZ);
     }
 
     public static Vector2 PlayerMoveTowardsTarget(Player _Player, Transform _Target)
@@ -174,7 +174,7 @@ public static class BehaviourMethods
         }
 
         // An empty array divides by zero and gives NaN components.
-        return l_AverageDir = l_AverageDir/_Directions.Length;
+        return l_AverageDir/_Directions.Length;
     }
     
     public static List<Player> RemovePlayersFromTeam(Team _Team, List<Player> _Players)

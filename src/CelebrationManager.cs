@@ -96,7 +96,7 @@ public class CelebrationManager : SingletonMB<CelebrationManager>
         {
             // The stored celebration value is cast to CelebrationAnim and used as a key; a value
             // with no entry in m_Celebrations throws.
-            CelebrationAnim s_Anim          = (CelebrationAnim)m_InventoryManager.GetCelebration().m_CelebrationAnim;
+            CelebrationAnim s_Anim          = m_InventoryManager.GetCelebration().m_CelebrationAnim;
             m_ShopPuppet.Celebration.PlayAnimation(m_Celebrations[s_Anim]);
         }
     }
@@ -108,7 +108,7 @@ public class CelebrationManager : SingletonMB<CelebrationManager>
             return;
         }
 
-        CelebrationAnim s_Anim          = (CelebrationAnim)_Newcelebration.m_CelebrationAnim;
+        CelebrationAnim s_Anim          = _Newcelebration.m_CelebrationAnim;
         m_ShopPuppet.Celebration.PlayAnimation(m_Celebrations[s_Anim]);
     }
     #endregion //SHOP
@@ -161,7 +161,7 @@ public class CelebrationManager : SingletonMB<CelebrationManager>
 
         if (_IsVictory)
         {
-            CelebrationAnim s_Anim = (CelebrationAnim)m_InventoryManager.GetCelebration().m_CelebrationAnim;
+            CelebrationAnim s_Anim = m_InventoryManager.GetCelebration().m_CelebrationAnim;
             m_PlayerPuppet.Celebration.PlayAnimation(m_Celebrations[s_Anim]);
         }
         else
@@ -179,15 +179,15 @@ public class CelebrationManager : SingletonMB<CelebrationManager>
             {
                 // Range with ints excludes the max, so with 9 entries this picks index 2 to 8:
                 // Victory or one of the dances.
-                int s_Index2 = UnityEngine.Random.Range(2, m_Celebrations.Count);
-                string s_AnimationName = m_Celebrations.ElementAt(s_Index2).Value;
+                int s_AnimIndex = UnityEngine.Random.Range(2, m_Celebrations.Count);
+                string s_AnimationName = m_Celebrations.ElementAt(s_AnimIndex).Value;
                 m_OpponnentPuppets[s_Index].Celebration.PlayAnimation(s_AnimationName);
             }
             else
             {
                 // Picks index 0 or 1, Sad or Idle.
-                int s_Index2  = UnityEngine.Random.Range(0, 2);
-                string s_AnimationName = m_Celebrations.ElementAt(s_Index2).Value;
+                int s_AnimIndex  = UnityEngine.Random.Range(0, 2);
+                string s_AnimationName = m_Celebrations.ElementAt(s_AnimIndex).Value;
                 m_OpponnentPuppets[s_Index].Celebration.PlayAnimation(s_AnimationName);
             }
         }

@@ -5,9 +5,9 @@ using UnityEngine;
 
 public class InventoryManager : SingletonMB<InventoryManager>
 {
-    public delegate void OnBallSkinChangedEvent(BallSkinData _ID);
+    public delegate void OnBallSkinChangedEvent(BallSkinData _NewBallSkin);
     public delegate void OnCelebrationChangedEvent(CelebrationData _NewCelebration);
-    public delegate void OnPlayerSkinChangedEvent(PlayerSkinData _ID);
+    public delegate void OnPlayerSkinChangedEvent(PlayerSkinData _NewPlayerSkin);
     public delegate void OnTeamColorChangedEvent(TeamColorData _NewColor);
 
     private const string c_KeySuffix = "_equipped";

@@ -14,7 +14,7 @@ public class InventoryTracker
 
     private bool m_Playing = false;
 
-    private float m_PossessionTime = 0f;
+    private float m_PickUpBallTime = 0f;
     private float m_PickUpBallAt = 0f;
 
     private PersistentVariable<string> m_LastLoginPersistentDate;
@@ -72,7 +72,7 @@ public class InventoryTracker
 
     public void StartGameTracking()
     {
-        m_PossessionTime = 0f;
+        m_PickUpBallTime = 0f;
         m_TrackedPlayers = m_PlayerManager.GetPlayers();
         TrackPlayers();
     }
@@ -81,7 +81,7 @@ public class InventoryTracker
     {
         IncreaseUnlockProgression(1f, UnlockableData.EUnlockingMethod.PLAYED_GAMES);
         UntrackPlayers();
-        m_PossessionTime = 0f;
+        m_PickUpBallTime = 0f;
 
         ResetUnlockProgression(0f, UnlockableData.EUnlockingTimeframe.ONE_GAME);
     }
@@ -139,16 +139,16 @@ public class InventoryTracker
 
     private void OnBallHolderChange(Player _Holder, Player _LastHolder, float _YardPosition)
     {
-        if (_LastHolder != null && _LastHolder.PlayerType == PlayerType.Human && m_PossessionTime - Mathf.Epsilon > 0)
+        if (_LastHolder != null && _LastHolder.PlayerType == PlayerType.Human && m_PickUpBallTime - Mathf.Epsilon > 0)
         {
-            IncreaseUnlockProgression(Time.time - m_PossessionTime, UnlockableData.EUnlockingMethod.BALL_POSSESSION);
+            IncreaseUnlockProgression(Time.time - m_PickUpBallTime, UnlockableData.EUnlockingMethod.BALL_POSSESSION);
             IncreaseUnlockProgression(Mathf.Clamp(_YardPosition - m_PickUpBallAt, 0f, 100f), UnlockableData.EUnlockingMethod.DISTANCE);
-            m_PossessionTime = 0f;
+            m_PickUpBallTime = 0f;
             m_PickUpBallAt = 0f;
         }
         else if (_Holder != null && _Holder.PlayerType == PlayerType.Human)
         {
-            m_PossessionTime = Time.time;
+            m_PickUpBallTime = Time.time;
             m_PickUpBallAt = _YardPosition;
         }
     }

@@ -87,10 +87,10 @@ public class MatchSerieDot : MonoBehaviour
         // paused. A draw animates the cancel image even though it is hidden.
         if (_LatestEntry)
         {
-            Image m = (_Result == MatchResult.Success) ? m_Validated : m_Canceled;
+            Image icon = (_Result == MatchResult.Success) ? m_Validated : m_Canceled;
 
-            m.fillAmount = 0;                               
-            m.DOFillAmount(1, 0.2f).SetDelay(0.3f).SetUpdate(true);
+            icon.fillAmount = 0;                               
+            icon.DOFillAmount(1, 0.2f).SetDelay(0.3f).SetUpdate(true);
         }
     }
 
@@ -111,16 +111,16 @@ public class MatchSerieDot : MonoBehaviour
     {
         // Size is based on the width read in Awake, so repeated calls do not compound; BIG is 1.6
         // times that.
-        Vector2 v = new Vector2(m_Size, m_Size);
+        Vector2 size = new Vector2(m_Size, m_Size);
         switch (_Size)
         {
             case ESize.BIG:
-                v *= 1.6f;
+                size *= 1.6f;
                 break;
             case ESize.NORMAL:
                 break;
         }
-        RectTransform.sizeDelta = v;
+        RectTransform.sizeDelta = size;
     }
 
     #endregion

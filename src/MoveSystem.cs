@@ -229,10 +229,10 @@ public class MoveSystem : MonoBehaviour
 
     private void SetUpRagDoll(Player _Player)
     {
-        Transform   ragdollTransform        = transform;
+        Transform   playerTransform         = transform;
         // The ragdoll spawns 7 units above the player and at 3 times its scale.
-        Vector3     ragDollPos              = ragdollTransform.position + Vector3.up * 7f;
-        GameObject  ragDollGameObject       = Instantiate(m_RagdollPrefab, ragDollPos, ragdollTransform.rotation);
+        Vector3     ragDollPos              = playerTransform.position + Vector3.up * 7f;
+        GameObject  ragDollGameObject       = Instantiate(m_RagdollPrefab, ragDollPos, playerTransform.rotation);
         m_RagDoll                           = ragDollGameObject.GetComponent<RagDoll>();
 
         m_RagDoll.SkinController.ActiveSkin(_Player.SkinController.PlayerSkin.m_SkinID);
@@ -240,7 +240,7 @@ public class MoveSystem : MonoBehaviour
         // that speed next, so the order of these calls matters.
         m_RagDoll.Initialize(m_PhysicBody.BumpDirection * m_PhysicBody.Speed);
         m_RagDoll.Material                  = _Player.SkinController.PlayerSkin.Material;
-        m_RagDoll.transform.localScale      = ragdollTransform.localScale * 3f;
+        m_RagDoll.transform.localScale      = playerTransform.localScale * 3f;
     }
 
 }

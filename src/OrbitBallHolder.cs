@@ -12,7 +12,7 @@ public class OrbitBallHolder : BehaviourState
     private Ball m_Ball;
     private UpdateDelayer m_Delayer;
     private float m_ProtectionRadius = 20f;
-    private float m_OpponentSqrtDistanceDetection = 300f;
+    private float m_OpponentSqrDistanceDetection = 300f;
 
     public OrbitBallHolder(Player _Player, List<Player> _OpponentPlayers)
     {
@@ -31,10 +31,10 @@ public class OrbitBallHolder : BehaviourState
         // from there rather than from the player.
         var _Position = m_Player.transform.position + m_Player.transform.forward * -30f;
         var nearestOpponent = BehaviourMethods.GetNearestFromTarget(m_OpponentPlayers, _Position);
-        var distance = nearestOpponent.SqrtDistanceFrom(_Position);
-        // The threshold is compared with SqrtDistanceFrom's result, so 300 only reads as a squared
+        var _OpponentSqrDistance = nearestOpponent.SqrDistanceFrom(_Position);
+        // The threshold is compared with SqrDistanceFrom's result, so 300 only reads as a squared
         // distance if that helper returns one.
-        if (distance < m_OpponentSqrtDistanceDetection)
+        if (_OpponentSqrDistance < m_OpponentSqrDistanceDetection)
         {
             return BehaviourMethods.PlayerMoveTowardsTarget(m_Player, nearestOpponent.transform);
         }
@@ -46,13 +46,13 @@ public class OrbitBallHolder : BehaviourState
 
         if (_Distance < m_ProtectionRadius && m_Ball.Holder != null)
         {
-            var _PlayerForward = m_Ball.Holder.transform.forward;
+            var _HolderForward = m_Ball.Holder.transform.forward;
             // Inside the radius it steers away from the ball and along the holder's facing, so it
             // runs beside the carrier instead of into it.
-            var _CorrectedAngle = (-_ToBall + _PlayerForward).normalized;
+            var _CorrectedDirection = (-_ToBall + _HolderForward).normalized;
 
-            _Direction.x = _CorrectedAngle.x;
-            _Direction.y = _CorrectedAngle.z;
+            _Direction.x = _CorrectedDirection.x;
+            _Direction.y = _CorrectedDirection.z;
         }
         else
         {

@@ -75,9 +75,9 @@ public class PhysicBody : MonoBehaviour
 
     [Header("Bump Strength")]
     [SerializeField]
-    private float m_LightBumpStregth;
+    private float m_LightBumpStrength;
     [SerializeField]
-    private float m_StrongBumpStregth;
+    private float m_StrongBumpStrength;
 
     private MovementCaracData m_MoveCaracs;
     #endregion
@@ -90,7 +90,7 @@ public class PhysicBody : MonoBehaviour
     public UnityAction<CollisionData> OnCollisionFrontInferior = (_CollisionData) => { };
     public UnityAction<CollisionData> OnCollisionFrontSuperior = (_CollisionData) => { };
     public UnityAction<CollisionData, MoveState> OnCollisionFrontEqual = (_CollisionData, _State) => { };
-    public UnityAction<PhysicBody, CollisionData> OnBodyEnter = (_Collision, _CollisionData) => { };
+    public UnityAction<PhysicBody, CollisionData> OnBodyEnter = (_OtherBody, _CollisionData) => { };
     public UnityAction<bool> OnMovementActiveChange = (_IsActive) => { };
     #endregion
     #region getters && setters
@@ -230,14 +230,14 @@ public class PhysicBody : MonoBehaviour
         MinSpeed = 0;
         OverallMaxSpeed = _MovementCaracData.m_MaxSpeed;
         Deceleration = _MovementCaracData.m_Deceleration;
-        float r = 5.0f;
-        float v = _MovementCaracData.m_MaxSpeed;
+        float maxSpeedJitter = 5.0f;
+        float baseMaxSpeed = _MovementCaracData.m_MaxSpeed;
         // Each body gets a MaxSpeed within 5 of the configured value, e.g. 15 gives 10..20.
         // OverallMaxSpeed keeps the unjittered value.
-        MaxSpeed = Random.Range(v - r, v + r);
+        MaxSpeed = Random.Range(baseMaxSpeed - maxSpeedJitter, baseMaxSpeed + maxSpeedJitter);
 
-        m_LightBumpStregth = _BumpCaracData.m_LightBumpStrength;
-        m_StrongBumpStregth = _BumpCaracData.m_StrongBumpStrength;
+        m_LightBumpStrength = _BumpCaracData.m_LightBumpStrength;
+        m_StrongBumpStrength = _BumpCaracData.m_StrongBumpStrength;
     }
 
     #endregion
@@ -320,11 +320,10 @@ public class PhysicBody : MonoBehaviour
             }
 
             Vector3 vel = m_Velocity + otherBody.m_Velocity;
-            Vector3 otherSide = otherBody.transform.position - transform.position;
             // Contact point lies on this body's surface toward the other body.
-            Vector3 impactPoint = transform.position + otherSide.normalized * _Radius;
+            Vector3 impactPoint = transform.position + dir.normalized * _Radius;
 
-            CollisionData dataHeaderToTarget = Physic.CreateCollisionData
+            CollisionData dataSelfToOther = Physic.CreateCollisionData
             (
                 playerController: this,
                 collided: otherBody,
@@ -332,7 +331,7 @@ public class PhysicBody : MonoBehaviour
                 velocity: vel
             );
 
-            CollisionData dataTargetToHeader = Physic.CreateCollisionData
+            CollisionData dataOtherToSelf = Physic.CreateCollisionData
             (
                 playerController: otherBody,
                 collided: this,
@@ -343,12 +342,12 @@ public class PhysicBody : MonoBehaviour
             // Both sides get mirrored data built from the same point and combined velocity.
             if(_AffectSelf)
             {
-                OnBodyEnter.Invoke(otherBody, dataHeaderToTarget);
-                OnCollision(otherBody, dataHeaderToTarget);
+                OnBodyEnter.Invoke(otherBody, dataSelfToOther);
+                OnCollision(otherBody, dataSelfToOther);
             }
 
-            otherBody.OnBodyEnter.Invoke(this, dataTargetToHeader);
-            otherBody.OnCollision(this, dataTargetToHeader);
+            otherBody.OnBodyEnter.Invoke(this, dataOtherToSelf);
+            otherBody.OnCollision(this, dataOtherToSelf);
 
             // NORMAL stops after the first hit, so one body resolves at most one collision per
             // step.
@@ -361,7 +360,7 @@ public class PhysicBody : MonoBehaviour
     /// Tackle resolution: an ally contact goes to ally handling; otherwise an attacking player
     /// wins, trades or loses by comparing states, and a non-attacker takes a back hit.
     /// </summary>
-    private void OnCollision(PhysicBody _Collision, CollisionData _CollisionData)
+    private void OnCollision(PhysicBody _OtherBody, CollisionData _CollisionData)
     {
         if (!_CollisionData.IsAllyCollision)
             OnBumpFromAnyDirection(_CollisionData);
@@ -422,7 +421,7 @@ public class PhysicBody : MonoBehaviour
                 // An AI loses its speed and is knocked along the other player's movement
                 // direction.
                 BumpDirection = _CollisionData.CollidedPlayer.Velocity.Direction;
-                BumpSpeed = m_LightBumpStregth;
+                BumpSpeed = m_LightBumpStrength;
                 State = MoveState.Bumped;
                 break;
             case PlayerType.Human:
@@ -450,7 +449,7 @@ public class PhysicBody : MonoBehaviour
                 Speed = 0;
                 // An AI hit by a human goes to Ragdoll; hit by another AI, it is only Bumped.
                 State = _CollisionData.IsHumanCollision ? MoveState.Ragdoll : MoveState.Bumped;
-                BumpSpeed = m_StrongBumpStregth;
+                BumpSpeed = m_StrongBumpStrength;
                 BumpDirection = _CollisionData.CollidedPlayer.Velocity.Value.normalized;
                 break;
         }
@@ -464,7 +463,7 @@ public class PhysicBody : MonoBehaviour
 
     private void OnBumpFrontEqualRun(CollisionData _CollisionData)
     {
-        BumpSpeed = m_LightBumpStregth;
+        BumpSpeed = m_LightBumpStrength;
         BumpDirection = _CollisionData.CollidedPlayer.Velocity.Value.normalized;
         State = MoveState.Bumped;
         OnCollisionFrontEqual.Invoke(_CollisionData, MoveState.Run);
@@ -480,12 +479,12 @@ public class PhysicBody : MonoBehaviour
         switch (Player.PlayerType)
         {
             case PlayerType.IA:
-                BumpSpeed = m_StrongBumpStregth;
+                BumpSpeed = m_StrongBumpStrength;
                 State = MoveState.Ragdoll;
                 break;
             case PlayerType.FakeHuman:
             case PlayerType.Human:
-                BumpSpeed = m_LightBumpStregth;
+                BumpSpeed = m_LightBumpStrength;
                 State = MoveState.Bumped;
                 break;
         }
@@ -498,12 +497,12 @@ public class PhysicBody : MonoBehaviour
         switch (Player.PlayerType)
         {
             case PlayerType.IA:
-                BumpSpeed = m_StrongBumpStregth;
+                BumpSpeed = m_StrongBumpStrength;
                 State = MoveState.Ragdoll;
                 break;
             case PlayerType.FakeHuman:
             case PlayerType.Human:
-                BumpSpeed = m_LightBumpStregth;
+                BumpSpeed = m_LightBumpStrength;
                 State = MoveState.Bumped;
                 break;
         }
@@ -558,8 +557,7 @@ public class PhysicBody : MonoBehaviour
     {
         // Compares states through GetHashCode, which for an enum is its underlying value, so
         // declaration order of MoveState sets strength.
-        bool ret =_CollisionData.ThisPlayer.State.GetHashCode() > _CollisionData.CollidedPlayer.State.GetHashCode();
-        return ret;
+        return _CollisionData.ThisPlayer.State.GetHashCode() > _CollisionData.CollidedPlayer.State.GetHashCode();
     }
 
     private bool IsStateEqual(CollisionData _CollisionData)

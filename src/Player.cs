@@ -111,7 +111,7 @@ public class Player : MappedObject
     {
         // This avoids refreshing the map every frame. For example, moving from (0,0,0) to
         // (0.8,0,0.8) gives 1.28, which exceeds 1 and triggers an update.
-        if (SqrtDistanceFrom(m_LastPosition) > c_SqrMapOffset)
+        if (SqrDistanceFrom(m_LastPosition) > c_SqrMapOffset)
         {
             UpdateMap();
             m_LastPosition = m_Transform.position;
@@ -134,12 +134,12 @@ public class Player : MappedObject
     /// <summary>
     /// These return the squared distance, with no square root taken.
     /// </summary>
-    public float SqrtDistanceFrom(Transform _Target)
+    public float SqrDistanceFrom(Transform _Target)
     {
         return Vector3.SqrMagnitude(_Target.transform.position - m_Transform.position);
     }
 
-    public float SqrtDistanceFrom(Vector3 _TargetPosition)
+    public float SqrDistanceFrom(Vector3 _TargetPosition)
     {
         return Vector3.SqrMagnitude(_TargetPosition - m_Transform.position);
     }

@@ -34,7 +34,7 @@ public class PlayerFxController : MonoBehaviour
 
     [SerializeField] GameObject m_FxCollision;
 
-    const float m_DashFillUpSpeed = 1f;
+    const float c_DashFillUpSpeed = 1f;
 
     public void Initialize(BoosterData _BumpBooster, BoosterData _DodgeBooster)
     {
@@ -184,6 +184,6 @@ public class PlayerFxController : MonoBehaviour
 
         // At a fill speed of 1, a full gauge takes about one second of held input; Dash also
         // rewrites fillAmount, so this value is overwritten whenever its progress changes.
-        m_DashJauge.fillAmount += m_DashFillUpSpeed * Time.deltaTime;
+        m_DashJauge.fillAmount += c_DashFillUpSpeed * Time.deltaTime;
     }
 }

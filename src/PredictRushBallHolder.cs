@@ -66,17 +66,17 @@ public class PredictRushBallHolder : BehaviourState
 
     private Vector3 DefineTarget()
     {
-        var _BallHolderVelocity = m_Player.m_MoveSystem.m_PhysicBody.Velocity;
+        var _PlayerVelocity = m_Player.m_MoveSystem.m_PhysicBody.Velocity;
         // This reads the holder's body directly, so it requires a ball holder whenever a rush
         // begins.
-        var _BallVelocity = m_Ball.Holder.m_MoveSystem.m_PhysicBody.Velocity;
+        var _BallHolderVelocity = m_Ball.Holder.m_MoveSystem.m_PhysicBody.Velocity;
 
         var _InterceptPosition = Trajectory.FirstOrderIntercept(
             m_Player.transform.position.Flat(),
-            _BallHolderVelocity.Flat(),
-            _BallHolderVelocity.magnitude,
+            _PlayerVelocity.Flat(),
+            _PlayerVelocity.magnitude,
             m_Ball.transform.position.Flat(),
-            _BallVelocity.Flat()
+            _BallHolderVelocity.Flat()
         );
 
         var _Direction = (_InterceptPosition.Flat() - m_Player.transform.position.Flat()).normalized;

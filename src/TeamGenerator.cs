@@ -50,7 +50,7 @@ public class TeamGenerator : MonoBehaviour
             // The first pick scales rank to list size. Rank 3, champion rank 6 and 4 teams give
             // floor(12 / 6) = 2. The champion rank gives Length, which the clamp turns into the
             // last team.
-            m_CurrentOpponentIndex = Mathf.FloorToInt(((float)m_PlayerRank * (float)opponentTab.Length) / (float)m_ChampionRank);
+            m_CurrentOpponentIndex = Mathf.FloorToInt(((float)m_PlayerRank * opponentTab.Length) / m_ChampionRank);
         }
 
         else
@@ -81,9 +81,9 @@ public class TeamGenerator : MonoBehaviour
     /// </summary>
     public IAProgress DefineIAProgress(int _ScoreDifTargeted)
     {
-        int currentCap = ScoreA - ScoreB;
+        int currentScoreDiff = ScoreA - ScoreB;
 
-        if (currentCap > _ScoreDifTargeted)
+        if (currentScoreDiff > _ScoreDifTargeted)
         {
             if (m_LastTouchdownScorer == Team.B)
                 return IAProgress.Same;
@@ -93,7 +93,7 @@ public class TeamGenerator : MonoBehaviour
                 return IAProgress.Harder;
         }
 
-        if (currentCap < _ScoreDifTargeted)
+        if (currentScoreDiff < _ScoreDifTargeted)
         {
             if (m_LastTouchdownScorer == Team.A)
                 return IAProgress.Same;

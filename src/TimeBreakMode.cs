@@ -4,12 +4,12 @@ using System;
 [Serializable]
 public class TimeBreakMode : GameMode 
 {
-    public int m_CurrentTime = 0;
+    public int m_CurrentPeriod = 0;
 
     public override void OnGameInit()
     {
         base.OnGameInit();
-        m_CurrentTime = 0;
+        m_CurrentPeriod = 0;
     }
 
     public override bool IsOver()
@@ -17,9 +17,9 @@ public class TimeBreakMode : GameMode
         // && binds tighter than ||, so this is true once time has run out, or whenever golden goal
         // is on.
         bool bTimerIsOver = m_GameManager.TimeLeft <= 0 && !m_GameManager.IsGoldenGoal() || m_GameManager.IsGoldenGoal();
-        // Over only once m_CurrentTime periods are finished, e.g. ModeValue 2 needs two OnGameOver
+        // Over only once ModeValue periods are finished, e.g. ModeValue 2 needs two OnGameOver
         // calls.
-        return ( m_CurrentTime >= m_GameModeManager.ModeValue && bTimerIsOver ); 
+        return ( m_CurrentPeriod >= m_GameModeManager.ModeValue && bTimerIsOver ); 
     }
 
     public override bool IsWinner(Team _Team)
@@ -44,7 +44,7 @@ public class TimeBreakMode : GameMode
     public override void OnGameOver()
     {
         base.OnGameOver();
-        m_CurrentTime++;
+        m_CurrentPeriod++;
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ public class TimeBreakMode : GameMode
 
     public override int GetCurrentStep()
     {
-        return m_CurrentTime;
+        return m_CurrentPeriod;
     }
 
     public override int GetPlayerProgression()
@@ -93,12 +93,12 @@ public class TimeBreakMode : GameMode
             if (m_GameModeManager.ModeValue == 2)
             {
                 // Any period after the first shows the second half.
-                return (m_CurrentTime < 1) ? "1ST HALF" : "2ND HALF";
+                return (m_CurrentPeriod < 1) ? "1ST HALF" : "2ND HALF";
             }
             else if (m_GameModeManager.ModeValue == 4)
             {
                 // Other period counts, and periods past the fourth, fall back to the base text.
-                switch (m_CurrentTime)
+                switch (m_CurrentPeriod)
                 {
                     case 0:
                         return "1ST QUARTER";

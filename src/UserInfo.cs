@@ -7,7 +7,7 @@ using UnityEngine;
 public class UserInfo : SingletonMB<UserInfo>
 {
     [SerializeField]
-    private int m_MatchedPlayed;
+    private int m_NbMatchPlayed;
 
     // EVENTS
     public delegate void OnCurrencyChangeEvent(int _Value);
@@ -124,7 +124,7 @@ public class UserInfo : SingletonMB<UserInfo>
         {
             // Mirrors the value into the serialized field shown in the Inspector. Reading the
             // count does not update that field.
-            m_MatchedPlayed = value;
+            m_NbMatchPlayed = value;
             if (s_PersistentNbMatchPlayed == null)
                 s_PersistentNbMatchPlayed = new PersistentVariable<int>(c_NbMatchPlayedPrefKey, c_DefaultNbMatchPlayed);
             s_PersistentNbMatchPlayed.Value = value;
