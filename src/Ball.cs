@@ -3,19 +3,19 @@ using UnityEngine.Events;
 
 public class Ball : SingletonMB<Ball>
 {
-    [HeaderAttribute("HOLDER")]
+    [Header("HOLDER")]
     [SerializeField]
     private Team m_Team;
     [SerializeField]
     private Player m_Holder;
 
-    [HeaderAttribute("PITCH")]
+    [Header("PITCH")]
     public float m_PitchSizeX;
     public float m_PitchSizeZ;
     public float m_TouchDownPositionZ;
     public float m_PitchLength;
 
-    [HeaderAttribute("DEBUG")]
+    [Header("DEBUG")]
     [SerializeField]
     private bool m_DisplayGizmos;
 

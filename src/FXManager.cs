@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class FXManager : SingletonMB<FXManager>
 {
-    [HeaderAttribute("FX Prefabs")]
+    [Header("FX Prefabs")]
     [SerializeField]
     private GameObject                   m_FxShockWavePrefab                    = null;
 
@@ -83,7 +83,7 @@ public class FXManager : SingletonMB<FXManager>
 
     public void                 ShockWave(Transform _Target, float _Radius, PlayerType _PlayerType)
     {
-        GameObject _ShockWave = Instantiate(this.m_FxShockWavePrefab, _Target.transform.position, Quaternion.identity);
+        Instantiate(this.m_FxShockWavePrefab, _Target.transform.position, Quaternion.identity);
 
         if (_PlayerType == PlayerType.Human)
         {

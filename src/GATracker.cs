@@ -180,23 +180,23 @@ public class GATracker : SingletonMB<GATracker>
         // Shares use both teams' total: team A 30 s and team B 10 s give 75 and 25, and the
         // player's share uses the same total.
         float possession = m_TeamATracking.m_BallPossessionTime + m_TeamBTracking.m_BallPossessionTime;
-        SendTrackedStatistics(ref m_PlayerTracking, "player", possession);
-        SendTrackedStatistics(ref m_TeamATracking, "teamA", possession);
-        SendTrackedStatistics(ref m_TeamBTracking, "teamB", possession);
+        SendTrackedStatistics(m_PlayerTracking, "player", possession);
+        SendTrackedStatistics(m_TeamATracking, "teamA", possession);
+        SendTrackedStatistics(m_TeamBTracking, "teamB", possession);
 
         // Values are sent as numbers: ball skin ID, equipped colour ID and celebration enum value.
         GameAnalytics.NewDesignEvent("game:ballSkin", m_Inventory.GetBallSkin().m_SkinID);
         GameAnalytics.NewDesignEvent("game:color", m_Inventory.GetEquippedID(ShopView.EShopCategory.COLOR));
         GameAnalytics.NewDesignEvent("game:celebration", (int)m_Inventory.GetCelebration().m_CelebrationAnim);
     }
-    private void SendTrackedStatistics(ref TrackedFootballEntity _Entity, string _Name, float _PossessionTime)
+    private void SendTrackedStatistics(TrackedFootballEntity _Entity, string _Name, float _PossessionTime)
     {
         GameAnalytics.NewDesignEvent(_Name + ":bumps", _Entity.m_Bumps);
         GameAnalytics.NewDesignEvent(_Name + ":dodges", _Entity.m_Dodges);
         GameAnalytics.NewDesignEvent(_Name + ":lostBalls", _Entity.m_LostBalls);
         GameAnalytics.NewDesignEvent(_Name + ":interceptions", _Entity.m_Interceptions);
         GameAnalytics.NewDesignEvent(_Name + ":touchdowns", _Entity.m_Touchdowns);
-        // Written back through ref, so the entity keeps the percentage it sent.
+        // The entity keeps the percentage it sent.
         _Entity.m_BallPossessionPercent = (_Entity.m_BallPossessionTime / _PossessionTime)*100;
         GameAnalytics.NewDesignEvent(_Name + ":ballPossessionPercent", _Entity.m_BallPossessionPercent);
     }

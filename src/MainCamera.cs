@@ -80,11 +80,9 @@ public class MainCamera : SingletonMB<MainCamera>
 
                 transform.localRotation = Quaternion.Euler(0, 180, 0);
                 Vector3 mainMenulocalPos = m_Camera.transform.localPosition;
-                Quaternion mainMenulocalRot = m_Camera.transform.localRotation;
-                mainMenulocalRot = Quaternion.Euler(0.6f, 0, 0);
                 mainMenulocalPos.y = 24.87f;
                 m_Camera.transform.localPosition = mainMenulocalPos;
-                m_Camera.transform.localRotation = mainMenulocalRot;
+                m_Camera.transform.localRotation = Quaternion.Euler(0.6f, 0, 0);
 
                 break;
             case GamePhase.SHOP:
@@ -112,11 +110,9 @@ public class MainCamera : SingletonMB<MainCamera>
                 transform.position = m_Ball.transform.position.Flat();
                 transform.localRotation = Quaternion.Euler(0, 230, 0);
                 Vector3 localPos = m_Camera.transform.localPosition;
-                Quaternion localRot = m_Camera.transform.localRotation;
                 localPos.y = 35f;
-                localRot = Quaternion.Euler(10, 0, 0);
                 m_Camera.transform.localPosition = localPos;
-                m_Camera.transform.localRotation = localRot;
+                m_Camera.transform.localRotation = Quaternion.Euler(10, 0, 0);
 
                 break;
             // Kickoff restores the pose read from the current camera settings.
@@ -142,9 +138,7 @@ public class MainCamera : SingletonMB<MainCamera>
                 //if a key is down (it means the movement is active) speedMax else speedMin
                 float _CameraSpeed = m_Player.m_MoveSystem.m_PhysicBody.MovementActive ? m_SpeedMax : m_SpeedMin;
 
-                Vector3 position = Vector3.Lerp(m_Transform.position, m_Player.transform.position.Flat(), Time.fixedDeltaTime * _CameraSpeed);
-
-                m_Transform.position = position;
+                m_Transform.position = Vector3.Lerp(m_Transform.position, m_Player.transform.position.Flat(), Time.fixedDeltaTime * _CameraSpeed);
 
                 //Check if the camera should look direction before all
                 if(m_CameraLookDirection)
@@ -159,8 +153,7 @@ public class MainCamera : SingletonMB<MainCamera>
         if (m_FsmManager.currentPhase == GamePhase.TOUCHDOWN || m_FsmManager.currentPhase == GamePhase.OVERTIME)
         {
             m_Transform.rotation *= Quaternion.AngleAxis(Time.unscaledDeltaTime * m_TouchdownRotationSpeed, Vector3.up);
-            Vector3 position = Vector3.Lerp(m_Transform.position, m_Ball.transform.position.Flat(), Time.unscaledDeltaTime * m_SpeedMax);
-            m_Transform.position = position;
+            m_Transform.position = Vector3.Lerp(m_Transform.position, m_Ball.transform.position.Flat(), Time.unscaledDeltaTime * m_SpeedMax);
         }
     }
 

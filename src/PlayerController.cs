@@ -20,8 +20,7 @@ public class PlayerController : Controller
     {
         // 3% of screen width, for example 1080 px gives 32.4 px, squared to about 1050.
         var _DeadZone = c_DeadZoneScreenWidthPercent * Screen.width;
-        var _SqrDeadZone = Mathf.Pow(_DeadZone, 2);
-        return _SqrDeadZone;
+        return Mathf.Pow(_DeadZone, 2);
     }
 
     protected override void GetInputDirection()

@@ -6,28 +6,28 @@ using UnityEngine;
 public class PlayerGenerator : MonoBehaviour
 {
     #region CONFIGURATION
-    [HeaderAttribute("Step")]
+    [Header("Step")]
     [SerializeField]
     private MovementCaracData           m_StepMove              = null;
 
     [SerializeField]
     private BehaviourCaracsData         m_StepBehaviour         = null;
 
-    [HeaderAttribute("Min")]
+    [Header("Min")]
     [SerializeField]
     private MovementCaracData           m_MinMove               = null;
 
     [SerializeField]
     private BehaviourCaracsData         m_MinBehaviour          = null;
 
-    [HeaderAttribute("Average")]
+    [Header("Average")]
     [SerializeField]
     private MovementCaracData           m_AverageMove           = null;
 
     [SerializeField]
     private BehaviourCaracsData         m_AverageBehaviour      = null;
 
-    [HeaderAttribute("Max")]
+    [Header("Max")]
     [SerializeField]
     private MovementCaracData           m_MaxMove               = null;
 

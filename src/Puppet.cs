@@ -9,6 +9,6 @@ public struct Puppet
     public Puppet(PlayerSkinController _SkinController, Celebration _Celebration)
     {
         SkinController = _SkinController;
-        this.Celebration = _Celebration;
+        Celebration = _Celebration;
     }
 }

@@ -14,5 +14,5 @@ public struct RankingInfo
     /// Example: Xp 30 and XpToReach 120 give 0.25. XpToReach 0 gives Infinity or NaN, not an
     /// exception.
     /// </summary>
-    public float Progress => (float)Xp / (float)XpToReach;
+    public float Progress => (float)Xp / XpToReach;
 }

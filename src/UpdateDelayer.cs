@@ -25,7 +25,7 @@ public class UpdateDelayer
     private bool IsUpdateReady
     {
         // Strict comparison: with delay 0.5, a run at 1.0 allows the next only after 1.5.
-        get { return ((Time.time - m_LastUpdateTime > m_UpdateDelay)); }
+        get { return Time.time - m_LastUpdateTime > m_UpdateDelay; }
     }
 
     public void Update(Action _Action)
