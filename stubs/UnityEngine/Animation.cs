@@ -1,4 +1,4 @@
-// Stands in for Unity's Animator and ParticleSystem, kept as plain state that the host can print.
+// Stands in for Unity's Animator, which keeps the state it last played, and ParticleSystem, which draws nothing.
 namespace UnityEngine
 {
     public class Animator : Behaviour
@@ -18,19 +18,12 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [field: System.NonSerialized] public bool isPlaying { get; private set; }
-        [field: System.NonSerialized] public bool isPaused { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
-            isPaused = false;
         }
 
         public void Pause()
         {
-            isPlaying = false;
-            isPaused = true;
         }
     }
 }

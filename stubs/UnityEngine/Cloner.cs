@@ -77,9 +77,9 @@ namespace UnityEngine
             bool l_Prefab = Engine.s_PrefabDepth > 0 || (l_ParentObject != null && l_ParentObject.m_IsPrefab);
             SceneData l_Scene = l_ParentObject != null ? l_ParentObject.m_Scene : l_Prefab ? null : (SceneManager.s_Building ?? SceneManager.s_Active);
             bool l_Asleep = l_Prefab || (SceneManager.s_Building != null && l_Scene == SceneManager.s_Building) || (l_ParentObject != null && l_ParentObject.m_Asleep);
-            foreach (object l_Key in l_Map.Values)
+            foreach (object l_Clone in l_Map.Values)
             {
-                if (!(l_Key is GameObject l_Object)) continue;
+                if (!(l_Clone is GameObject l_Object)) continue;
                 l_Object.m_IsPrefab = l_Prefab;
                 l_Object.m_Scene = l_Scene;
                 l_Object.m_Asleep = l_Asleep;

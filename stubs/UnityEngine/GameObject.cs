@@ -66,9 +66,9 @@ namespace UnityEngine
         public void SetActive(bool _Value)
         {
             if (m_ActiveSelf == _Value || m_Destroyed) return;
-            bool l_Was = activeInHierarchy;
+            bool l_WasActive = activeInHierarchy;
             m_ActiveSelf = _Value;
-            if (l_Was != activeInHierarchy) Engine.OnHierarchyActiveChanged(this, !l_Was);
+            if (l_WasActive != activeInHierarchy) Engine.OnHierarchyActiveChanged(this, !l_WasActive);
         }
 
         internal void SetSceneRecursive(SceneData _Scene)
@@ -91,10 +91,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent l_Req in _Type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type l_Needed in new[] { l_Req.m_Type0, l_Req.m_Type1, l_Req.m_Type2 })
-                {
-                    if (l_Needed != null && GetComponent(l_Needed) == null) AddComponent(l_Needed);
-                }
+                if (GetComponent(l_Req.m_Type) == null) AddComponent(l_Req.m_Type);
             }
             Component l_Component = (Component)Activator.CreateInstance(_Type, true);
             l_Component.m_GameObject = this;

@@ -111,8 +111,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type _Type) { m_Type0 = _Type; }
+        public Type m_Type;
+        public RequireComponent(Type _Type) { m_Type = _Type; }
     }
     #endregion
 }

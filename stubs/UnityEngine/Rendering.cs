@@ -84,12 +84,8 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        /// <summary>How many times the trail was cleared.</summary>
-        [field: System.NonSerialized] public int ClearCount { get; private set; }
-
         public void Clear()
         {
-            ClearCount++;
         }
     }
 
